@@ -116,8 +116,8 @@ public class ScriptBlackCut : MonoBehaviour {
 		txtTopName.transform.position+=Vector3.left*10;
 		txtUnderName.transform.position+=Vector3.right*10;
 		
-		showTop=GameObject.Find("All Dialogue Cut Scene").GetComponent<DialogueCutSceneLocalize>().isShowOnTop;
-		dialogAll=GameObject.Find("All Dialogue Cut Scene").GetComponent<DialogueCutSceneLocalize>().dialogAll;
+		showTop=GameObject.Find("All Dialogue Cut Scene").GetComponent<ScriptCutSceneDialog>().isShowOnTop;
+		dialogAll=GameObject.Find("All Dialogue Cut Scene").GetComponent<ScriptCutSceneDialog>().dialogAll;
 		
 		StartCoroutine(waitStartDialog());
 	}
@@ -126,7 +126,7 @@ public class ScriptBlackCut : MonoBehaviour {
 		yield return new WaitForSeconds(2);
 		
 		isShowName=true;
-		txtTopName.text=GameObject.Find("All Dialogue Cut Scene").GetComponent<DialogueCutSceneLocalize>().saidName;
+		txtTopName.text=GameObject.Find("All Dialogue Cut Scene").GetComponent<ScriptCutSceneDialog>().saidName;
 		
 		// localized name of the player
 		if(LocalizeManager.language==Language.Eng)txtUnderName.text="Adventurer";
@@ -189,7 +189,7 @@ public class ScriptBlackCut : MonoBehaviour {
 				nextLine();
 				
 				if(isLastLine && !isGoNextScene){
-					StartCoroutine(changeScene(GameObject.Find("All Dialogue Cut Scene").GetComponent<DialogueCutSceneLocalize>().nextSceneName));
+					StartCoroutine(changeScene(GameObject.Find("All Dialogue Cut Scene").GetComponent<ScriptCutSceneDialog>().nextSceneName));
 				}
 			}
 		}else{
@@ -224,13 +224,13 @@ public class ScriptBlackCut : MonoBehaviour {
 			if(Application.isWebPlayer || Application.isEditor || Application.platform==RuntimePlatform.WindowsWebPlayer){
 				if(Input.GetMouseButtonDown(0)){
 					if(!isGoNextScene){
-						StartCoroutine(changeScene(GameObject.Find("All Dialogue Cut Scene").GetComponent<DialogueCutSceneLocalize>().nextSceneName));
+						StartCoroutine(changeScene(GameObject.Find("All Dialogue Cut Scene").GetComponent<ScriptCutSceneDialog>().nextSceneName));
 					}
 				}
 			}else{
 				if(Input.touchCount==1 && Input.touches[0].phase==TouchPhase.Began){
 					if(!isGoNextScene){
-						StartCoroutine(changeScene(GameObject.Find("All Dialogue Cut Scene").GetComponent<DialogueCutSceneLocalize>().nextSceneName));
+						StartCoroutine(changeScene(GameObject.Find("All Dialogue Cut Scene").GetComponent<ScriptCutSceneDialog>().nextSceneName));
 					}
 				}
 			}
@@ -247,7 +247,7 @@ public class ScriptBlackCut : MonoBehaviour {
 				if(Physics.Raycast(camera.ScreenPointToRay(
 				new Vector3(Input.mousePosition.x,Input.mousePosition.y,0)),out hit,50)){
 					if(hit.collider.name=="Skip"){
-						StartCoroutine(changeScene(GameObject.Find("All Dialogue Cut Scene").GetComponent<DialogueCutSceneLocalize>().nextSceneName));
+						StartCoroutine(changeScene(GameObject.Find("All Dialogue Cut Scene").GetComponent<ScriptCutSceneDialog>().nextSceneName));
 					}
 				}
 			}
@@ -257,7 +257,7 @@ public class ScriptBlackCut : MonoBehaviour {
 				if(Physics.Raycast(camera.ScreenPointToRay(
 				new Vector3(Input.touches[0].position.x,Input.touches[0].position.y,0)),out hit,50)){
 					if(hit.collider.name=="Skip"){
-						StartCoroutine(changeScene(GameObject.Find("All Dialogue Cut Scene").GetComponent<DialogueCutSceneLocalize>().nextSceneName));
+						StartCoroutine(changeScene(GameObject.Find("All Dialogue Cut Scene").GetComponent<ScriptCutSceneDialog>().nextSceneName));
 						PlaytomicManager.ClickSkipCutScene(Application.loadedLevelName);
 					}
 				}
