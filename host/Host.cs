@@ -14,6 +14,7 @@ public static class Host
 	{
 		print = output;
 		Engine.reset();
+		shownPrefs = new Dictionary<string, string>();
 		PlayerPrefs.reset(prefsPath);
 		Engine.log = s => print(s);
 		Engine.sceneBuilder = Scenes.build;
@@ -55,7 +56,7 @@ public static class Host
 				if (!cam.enabled) continue;
 				var screen = cam.WorldToScreenPoint(collider.transform.position);
 				RaycastHit hit;
-				if (screen.z <= 0 || !Physics.Raycast(cam.ScreenPointToRay(screen), out hit, 100) || hit.collider != collider) continue;
+				if (screen.z <= 0 || screen.x < 0 || screen.y < 0 || screen.x > Screen.width || screen.y > Screen.height || !Physics.Raycast(cam.ScreenPointToRay(screen), out hit, 100) || hit.collider != collider) continue;
 				Input.setMouse(screen, true);
 				Engine.Tick(frameTime);
 				Input.setMouse(screen, false);
@@ -72,7 +73,9 @@ public static class Host
 		Engine.Tick(frameTime);
 	}
 
-	// the loaded scene, GlobalVar's player figures, the visible texts and PlayerPrefs
+	static IDictionary<string, string> shownPrefs = new Dictionary<string, string>();
+
+	// the loaded scene, GlobalVar's player figures, the visible texts and the PlayerPrefs changed since the last show
 	public static string show()
 	{
 		var lines = new List<string> { "scene " + Application.loadedLevelName };
@@ -83,7 +86,9 @@ public static class Host
 			if (label.text != "") lines.Add("text " + label.name + ": " + label.text);
 		foreach (var mesh in (tk2dTextMesh[])UnityEngine.Object.FindObjectsOfType(typeof(tk2dTextMesh)))
 			if (mesh.shownText != "") lines.Add("text " + mesh.name + ": " + mesh.shownText);
-		lines.Add("prefs " + string.Join(" ", PlayerPrefs.all().Select(p => p.Key + "=" + p.Value)));
+		var prefs = PlayerPrefs.all();
+		lines.Add("prefs " + string.Join(" ", prefs.Where(p => !shownPrefs.TryGetValue(p.Key, out var v) || v != p.Value).Select(p => p.Key + "=" + p.Value)));
+		shownPrefs = prefs;
 		return string.Join("\n", lines);
 	}
 }

@@ -13,7 +13,7 @@ public static partial class Scenes
 		{
 			case "Title": title(); break;
 			case "MainMenu": mainMenu(); break;
-			default: throw new ArgumentException("no scene named " + name);
+			default: Engine.log("the host builds no scene " + name); break;
 		}
 		foreach (var g in Engine.objects.ToList()) fillPlaceholders(g);
 	}
@@ -106,6 +106,7 @@ public static partial class Scenes
 
 		control.menuLogo = shape("menuLogo", gui, 0, 102.5f, 0).transform;
 		control.menuPlay = box("btPlay", gui, -3, 100, 0).transform;
+		localized(label("TextPlay", control.menuPlay, -3, 100, -0.1f), "Play", "开始");
 		control.menuAchive = box("btAchive", gui, -1.5f, 100, 0).transform;
 		control.menuCredits = box("btCredits", gui, 0, 100, 0).transform;
 		control.menuSound = box("btSound", gui, 1.5f, 100, 0).transform;

@@ -76,7 +76,7 @@ namespace UnityEngine
 				Physics.step(Time.fixedDeltaTime);
 			}
 			Time.deltaTime = frameDelta;
-			foreach (var s in liveScripts()) if (s.enabled && s.awoken && !s.started) { s.started = true; call(s, "Start"); }
+			foreach (var s in liveScripts()) if (s.enabled && s.awoken && !s.started && s.gameObject.activeInHierarchy) { s.started = true; call(s, "Start"); }
 			foreach (var s in liveScripts()) if (s.enabled && s.started) call(s, "Update");
 			foreach (var s in liveScripts())
 			{
@@ -131,6 +131,8 @@ namespace UnityEngine
 
 		static void call(MonoBehaviour script, string name)
 		{
+			// an earlier script of the frame may have put it out of the scene
+			if (script.destroyed || !script.gameObject.activeInHierarchy) return;
 			if (findMethod(script.GetType(), name) != null) invoke(script, name, null);
 		}
 
