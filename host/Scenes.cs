@@ -13,16 +13,17 @@ public static partial class Scenes
 		{
 			case "Title": title(); break;
 			case "MainMenu": mainMenu(); break;
-			default: Engine.log("the host builds no scene " + name); break;
+			default:
+				if (stages.ContainsKey(name)) { mission(name); break; } Engine.log("the host builds no scene " + name); break;
 		}
-		foreach (var g in Engine.objects.ToList()) fillPlaceholders(g);
+		foreach (var g in Engine.objects.ToList()) autofill(g);
 	}
 
 	// ---- helpers ----
 	static GameObject obj(string name, Transform parent = null, float x = 0, float y = 0, float z = 0)
 	{
 		var g = new GameObject(name);
-		if (parent != null) g.transform.parent = parent;
+		if (parent != null) { g.transform.parent = parent; g.transform.localRotation = Quaternion.identity; }
 		g.transform.position = new Vector3(x, y, z);
 		return g;
 	}
@@ -61,15 +62,6 @@ public static partial class Scenes
 	}
 
 	static T[] many<T>(int count, Func<int, T> make) { return Enumerable.Range(0, count).Select(make).ToArray(); }
-
-	// null public fields of art types get blank placeholders
-	static void fillPlaceholders(GameObject g)
-	{
-		foreach (var script in g.GetComponents(typeof(MonoBehaviour)))
-			foreach (var f in script.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
-				if (f.GetValue(script) == null && (f.FieldType == typeof(Texture) || f.FieldType == typeof(Texture2D) || f.FieldType == typeof(AudioClip) || f.FieldType == typeof(Material)))
-					f.SetValue(script, Activator.CreateInstance(f.FieldType));
-	}
 
 	// ---- Title: it only moves on to the main menu ----
 	static void title()

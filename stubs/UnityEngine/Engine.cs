@@ -68,6 +68,7 @@ namespace UnityEngine
 			Time.deltaTime = dt * Time.timeScale;
 			Time.time += Time.deltaTime;
 			float frameDelta = Time.deltaTime;
+			foreach (var s in liveScripts()) if (s.enabled && s.awoken && !s.started && s.gameObject.activeInHierarchy) { s.started = true; call(s, "Start"); }
 			while (fixedTime + Time.fixedDeltaTime <= Time.time)
 			{
 				fixedTime += Time.fixedDeltaTime;
@@ -76,7 +77,6 @@ namespace UnityEngine
 				Physics.step(Time.fixedDeltaTime);
 			}
 			Time.deltaTime = frameDelta;
-			foreach (var s in liveScripts()) if (s.enabled && s.awoken && !s.started && s.gameObject.activeInHierarchy) { s.started = true; call(s, "Start"); }
 			foreach (var s in liveScripts()) if (s.enabled && s.started) call(s, "Update");
 			foreach (var s in liveScripts())
 			{
@@ -153,7 +153,9 @@ namespace UnityEngine
 		internal static void report(Exception e)
 		{
 			errors.Add(e);
-			log("error " + e.GetType().Name + ": " + e.Message + " " + e.StackTrace?.Split('\n').FirstOrDefault()?.Trim());
+			// each fault is told once; errors keeps them all
+			string where = e.GetType().Name + e.StackTrace?.Split('\n').FirstOrDefault();
+			if (errors.Count(x => x.GetType().Name + x.StackTrace?.Split('\n').FirstOrDefault() == where) == 1) log("error " + e.GetType().Name + ": " + e.Message + " " + e.StackTrace?.Split('\n').FirstOrDefault()?.Trim());
 		}
 
 		internal static void step(Coroutine co)
@@ -200,7 +202,7 @@ namespace UnityEngine
 		static GameObject copy(GameObject source, Transform parent, Dictionary<Object, Object> map)
 		{
 			var go = new GameObject(source.name, true) { tag = source.tag, layer = source.layer };
-			go.SetActive(source.activeSelfValue);
+			go.activeSelfValue = source.activeSelfValue;
 			map[source] = go;
 			foreach (var c in source.components) map[c] = c.copyTo(go);
 			go.transform.parentTransform = parent;

@@ -43,7 +43,7 @@ namespace UnityEngine
 		public string tag = "Untagged";
 		public int layer;
 		bool activeSelf = true;
-		internal bool activeSelfValue { get { return activeSelf; } }
+		internal bool activeSelfValue { get { return activeSelf; } set { activeSelf = value; } }
 
 		public GameObject() : this("New Game Object") { }
 		public GameObject(string name)
@@ -83,6 +83,12 @@ namespace UnityEngine
 		public T AddComponent<T>() where T : Component, new()
 		{
 			var c = (T)addComponent(new T());
+			if (!Engine.building && activeInHierarchy) Engine.wake(this);
+			return c;
+		}
+		public Component AddComponent(Type type)
+		{
+			var c = addComponent((Component)Activator.CreateInstance(type));
 			if (!Engine.building && activeInHierarchy) Engine.wake(this);
 			return c;
 		}

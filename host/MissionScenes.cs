@@ -1,0 +1,317 @@
+// The mission stages, built in code: a straight side-scrolling path on the x axis, ground with a pit, checkpoints,
+// fight zones with their monsters, the player, the camera, the HUD and the pause menu on their own cameras.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+
+public static partial class Scenes
+{
+	// one stage: its monsters per fight zone (prefab builders), its next scene
+	class Stage
+	{
+		public string next;
+		public int unlock;
+		public Func<GameObject>[][] zones;
+	}
+
+	static readonly Dictionary<string, Stage> stages = new Dictionary<string, Stage>
+	{
+		{ "Mission1_1", new Stage { next = "Mission1_2", zones = new[] { new[] { ai1_1, ai1_1 }, new[] { ai1_1, ai1_2 } } } },
+		{ "Mission1_2", new Stage { next = "Mission1_3", zones = new[] { new[] { ai1_2, ai1_1 }, new[] { ai1_2, ai1_3 } } } },
+		{ "Mission1_3", new Stage { next = "Mission1_4", zones = new[] { new[] { ai1_3, ai1_1 }, new[] { ai1_3, ai1_2, ai1_3 } } } },
+	};
+
+	// the path's nodes are 12 apart on x; fight zones lie between nodes 1-2 and 3-4; the pit is at x 33-35
+	public const float nodeSpacing = 12;
+	static void mission(string name)
+	{
+		var stage = stages[name];
+		var path = obj("Path").AddComponent<iTweenPath>();
+		path.pathName = "Path" + name;
+		path.nodes = Enumerable.Range(0, 6).Select(i => new Vector3(i * nodeSpacing, 0, 0)).ToList();
+
+		ground(-6, 33);
+		ground(35, 66);
+		var pit = obj("CheckDownFall", null, 34, -3, 0).AddComponent<Collider>();
+		pit.isTrigger = true;
+		pit.size = new Vector3(2, 1, 10);
+
+		var player = buildPlayer(2, "BoundPlayerAtkOut");
+		buildCamera();
+		buildHud();
+		buildPauseMenu();
+		var music = obj("XSoundSceneControl");
+		music.AddComponent<AudioSource>();
+		music.AddComponent<ScriptXSoundSceneControl>();
+		obj("Ads").AddComponent<LunarAdmob>();
+
+		var init = obj("0INIT").AddComponent<ScriptMissionInit>();
+		init.pathName = path.pathName;
+		init.nextSceneName = stage.next;
+		init.missionUnlockOnWin = stage.unlock;
+		init.checkPoint = new[] { checkPoint(0, 4), checkPoint(1, 29) };
+		init.fightZonePathIndex = new[] { 1, 3 };
+		init.fightZoneMonster = stage.zones.Select((monsters, z) =>
+		{
+			var zone = obj("FightZone" + z);
+			for (int i = 0; i < monsters.Length; i++)
+			{
+				var m = monsters[i]();
+				m.transform.parent = zone.transform;
+				m.transform.position = new Vector3((init.fightZonePathIndex[z] + 1) * nodeSpacing - 1 - 1.5f * i, 0.1f, 0);
+			}
+			zone.SetActive(false);
+			return zone;
+		}).ToArray();
+	}
+
+	// solid ground from x0 to x1 with its top at y 0, and a Terrain trigger a little above it that tells the player it stands
+	static void ground(float x0, float x1)
+	{
+		var g = obj("Ground", null, (x0 + x1) / 2, -0.5f, 0);
+		g.tag = "Terrain";
+		g.AddComponent<Collider>().size = new Vector3(x1 - x0, 1, 10);
+		var touch = obj("GroundTouch", g.transform, (x0 + x1) / 2, -0.45f, 0);
+		touch.tag = "Terrain";
+		var c = touch.AddComponent<Collider>();
+		c.isTrigger = true;
+		c.size = new Vector3(x1 - x0, 1.1f, 10);
+	}
+
+	static Transform checkPoint(int index, float x)
+	{
+		var cp = obj("CheckPoint" + index, null, x, 1, 0);
+		var c = cp.AddComponent<Collider>();
+		c.isTrigger = true;
+		c.size = new Vector3(2, 2, 4);
+		cp.AddComponent<ScriptCheckPoint>().checkPointIndex = index;
+		return cp.transform;
+	}
+
+	static Collider trigger(GameObject g, float sx, float sy, float sz, float cy = 0)
+	{
+		var c = g.AddComponent<Collider>();
+		c.isTrigger = true;
+		c.size = new Vector3(sx, sy, sz);
+		c.center = new Vector3(0, cy, 0);
+		return c;
+	}
+
+	// a character's body: tag, rigidbody, a solid box 0.8 x 2 standing on its feet, animation, a model renderer
+	static GameObject body(string name, string tag, Transform parent, float x)
+	{
+		var g = obj(name, parent, x, 0.1f, 0);
+		g.tag = tag;
+		g.AddComponent<Rigidbody>();
+		var c = g.AddComponent<Collider>();
+		c.size = new Vector3(0.8f, 2, 0.8f);
+		c.center = new Vector3(0, 1, 0);
+		g.AddComponent<Animation>();
+		g.AddComponent<AudioSource>();
+		shape("Model", g.transform, x, 1, 0);
+		return g;
+	}
+
+	static GameObject prefab(GameObject g)
+	{
+		autofill(g);
+		return Engine.makePrefab(g);
+	}
+
+	static GameObject textShowDamagePrefab()
+	{
+		var t = obj("TextShowDamage");
+		t.tag = "TextShowDamage";
+		t.AddComponent<tk2dTextMesh>();
+		t.AddComponent<ScriptTextShowDamage>();
+		return prefab(t);
+	}
+
+	static GameObject moneyPrefab()
+	{
+		var m = obj("Money");
+		trigger(m, 0.6f, 0.6f, 2);
+		m.AddComponent<Renderer>();
+		m.AddComponent<ScriptMoney>();
+		return prefab(m);
+	}
+
+	// the player: a parent facing along the path, the Player with its hitboxes, the hurtbox and the blob shadow
+	static GameObject buildPlayer(float x, string swordTag)
+	{
+		var root = obj("PlayerRoot");
+		root.transform.rotation = Quaternion.AngleAxis(90, Vector3.up);
+		var p = body("Player", "Player", root.transform, x);
+		var pc = p.AddComponent<ScriptPlayerControl>();
+		pc.charRenderer = p.transform.GetChild(0).renderer;
+		pc.textShowDamage = textShowDamagePrefab();
+		var lvUp = obj("EffectLvUp");
+		lvUp.AddComponent<Renderer>();
+		lvUp.AddComponent<ScriptEffectLvUp>();
+		pc.effectLvUp = prefab(lvUp);
+
+		var wave = obj("Skill1Wave");
+		wave.AddComponent<Rigidbody>().useGravity = false;
+		wave.AddComponent<ScriptBoundSkill1Atk>();
+		var waveBound = obj("BoundSkill1", wave.transform);
+		waveBound.tag = "BoundPlayerAtkOut";
+		trigger(waveBound, 1.5f, 2, 1.5f);
+		waveBound.AddComponent<ScriptBoundSkillDamage>().skillIndex = 1;
+		pc.boundAtkSkill1 = prefab(wave);
+		pc.boundAtkSkill1PointSpawn = obj("Skill1PointSpawn", p.transform, x + 1, 1, 0).transform;
+		pc.boundAtkSkill2 = skillBound("BoundSkill2", p.transform, x, 2);
+		pc.boundAtkSkill3 = skillBound("BoundSkill3", p.transform, x, 3);
+		pc.effectAtk = many(16, i => shape("EffectAtk" + i, p.transform, x).transform);
+
+		var sword = obj("BoundAtkSword", p.transform, x + 0.9f, 1, 0);
+		sword.tag = swordTag;
+		trigger(sword, 1.2f, 2, 1.6f);
+		if (swordTag == "BoundPlayerAtkOut") sword.AddComponent<ScriptBoundSword>();
+
+		var hurt = obj("BoundPlayer", null, x, 1, 0);
+		trigger(hurt, 0.8f, 2, 0.8f);
+		hurt.AddComponent<ScriptBoundCharacter>().player = p.transform;
+		shape("BlobShadow", null, x).AddComponent<ScriptBlobShadow>();
+		return p;
+	}
+
+	static Transform skillBound(string name, Transform player, float x, int skillIndex)
+	{
+		var b = obj(name, player, x, 1, 0);
+		b.tag = "BoundPlayerAtkOut";
+		trigger(b, 4, 2, 2);
+		b.AddComponent<ScriptBoundSkillDamage>().skillIndex = skillIndex;
+		return b.transform;
+	}
+
+	static void buildCamera()
+	{
+		var cam = camera("Main Camera", 2, 2.5f, -7);
+		cam.tag = "MainCamera";
+		cam.gameObject.AddComponent<ScriptCameraControl>();
+		obj("ParticleScene");
+	}
+
+	// the HUD and the touch controls on the GUI camera, far above the stage
+	static void buildHud()
+	{
+		var gui = camera("CameraGUI", 0, 1000, -10).transform;
+		var hud = obj("GUI_Controller", gui, 0, 1000, 0).AddComponent<ScriptGUIControl>();
+		hud.iconTransform = many(3, i => shape("Icon" + i, gui, -4 + 4 * i, 1003, 0).transform);
+		var achive = obj("AchiveUnlock", gui, 0, 1002, 0);
+		hud.achiveTransform = new[] { achive.transform };
+		hud.achiveUnlockName = label("AchiveUnlockName", achive.transform, 0, 1002, 0);
+		hud.showCombo = shape("ShowCombo", gui, 4, 1001, 0).transform;
+		hud.showCombo.gameObject.AddComponent<tk2dTextMesh>();
+		hud.textShowMoney = obj("TextShowMoney", gui, 4, 1003, 0).AddComponent<tk2dTextMesh>();
+		foreach (var n in new[] { "MoveController", "AtkController", "DashController", "JumpController" }) box(n, gui, -4 + 2 * Array.IndexOf(new[] { "MoveController", "AtkController", "DashController", "JumpController" }, n), 997, 0);
+		foreach (var n in new[] { "moGuiMoveLeft", "moGuiMoveRight", "moGuiAtk", "moGuiJump", "moGuiDash" }) shape(n, gui, 0, 997, 1);
+	}
+
+	// the pause menu with its stat shop and the store, on its own camera
+	static void buildPauseMenu()
+	{
+		var cam = camera("CameraGUIMain", 0, 2000, -10);
+		var t = cam.transform;
+		var menu = obj("GUI_MainGame", t, 0, 2000, 0);
+		var main = menu.AddComponent<ScriptGUIMainGame>();
+		menu.AddComponent<ScriptPopupMenu>();
+		menu.AddComponent<InAppStore>();
+		main.CamGUIMain = cam;
+		main.overScreenTexture = many<Texture>(2, i => new Texture2D());
+		main.bg = box("PauseBG", t, 0, 2000, 5, 9).transform;
+		main.popup = obj("Popup", t, 0, 2000, -1).transform;
+		main.textShowLevel = obj("TextShowLevel", t, -3, 2002, 0).AddComponent<tk2dTextMesh>();
+		main.textShowExp = obj("TextShowExp", t, -1, 2002, 0).AddComponent<tk2dTextMesh>();
+		main.textShowMoney = obj("TextShowMoneyPause", t, 1, 2002, 0).AddComponent<tk2dTextMesh>();
+		main.textShowPoint = label("TextShowPoint", t, 3, 2002, 0);
+		main.textProductDescribe = obj("TextProductDescribe", t, 0, 1999, -2).AddComponent<tk2dTextMesh>();
+		main.warningInternet = obj("WarningInternet", t, 0, 1998, -2).AddComponent<tk2dTextMesh>();
+		main.btCash = many(2, i => box("btCashStore" + i, t, 4, 1998 + i, 1, 0.5f).transform);
+		main.showCashAll = new[] { shape("CashPanel", t, 0, 2000, -2.5f).transform, box("BTCash1", t, -1, 2000, -3).transform, box("BTCash2", t, 1, 2000, -3).transform, box("ExitCash", t, 2.5f, 2001.5f, -3, 0.5f).transform };
+		box("UnPause", t, 4, 2002.5f, 0, 0.5f);
+		box("MainMenuIcon", t, 4, 2001.5f, 0, 0.5f);
+		main.showConfirmMainmenu = new[] { shape("ConfirmPanel", t, 0, 2000, -3.5f).transform, label("TextConfirmMainmenu", t, 0, 2001, -4).transform, box("btShowYes", t, -1, 1999.5f, -4).transform, box("btShowNo", t, 1, 1999.5f, -4).transform };
+		var popup = menu.GetComponent<ScriptPopupMenu>();
+		popup.btActive = box("BTActive", main.popup, -1, 2000, -1).transform;
+		popup.btBuy = box("BTBuy", main.popup, 1, 2000, -1).transform;
+		popup.btCash = box("BTBuyCash", main.popup, 0, 1999, -1).transform;
+		popup.textShowDetail = label("TextShowDetail", main.popup, 0, 2001, -1);
+		box("ExitPopupIcon", main.popup, 2, 2001.5f, -1, 0.5f);
+		string[] stats = { "atk", "def", "combo", "agi", "skill" };
+		for (int s = 0; s < 5; s++)
+			for (int i = 0; i < 5; i++)
+			{
+				var icon = box(stats[s] + i, menu.transform, -4 + 0.8f * i, 2001 - 0.8f * s, 0, 0.6f).AddComponent<ScriptIconButton>();
+				icon.iconActive = shape("Active", icon.transform, -4 + 0.8f * i, 2001 - 0.8f * s, 0.1f).renderer;
+				icon.iconDeactive = shape("Deactive", icon.transform, -4 + 0.8f * i, 2001 - 0.8f * s, 0.1f).renderer;
+				icon.iconBuy = shape("Buy", icon.transform, -4 + 0.8f * i, 2001 - 0.8f * s, 0.1f).renderer;
+			}
+		box("PauseHit", null, 4.5f, 1003, 0, 0.5f).transform.parent = GameObject.Find("CameraGUI").transform;
+	}
+
+	// ---- monsters of mission 1 ----
+	static GameObject monster<T>(string name, Action<T> more = null) where T : MonoBehaviour, new()
+	{
+		var m = body(name, "Monster", null, 0);
+		var bound = obj("BoundAtk", m.transform, 0, 1, 1);
+		bound.tag = "BoundMonsterAtk";
+		trigger(bound, 1.2f, 2, 1.2f);
+		var script = m.AddComponent<T>();
+		set(script, "boundAtk", bound.transform);
+		set(script, "matRenderer", new[] { m.transform.GetChild(0).renderer });
+		set(script, "money", moneyPrefab());
+		set(script, "textShowDamage", textShowDamagePrefab());
+		more?.Invoke(script);
+		return m;
+	}
+
+	static void set(object script, string field, object value) { script.GetType().GetField(field).SetValue(script, value); }
+
+	static GameObject ai1_1() { return monster<ScriptAI1_1>("Monster1_1"); }
+	static GameObject ai1_3() { return monster<ScriptAI1_3>("Monster1_3"); }
+	static GameObject ai1_2()
+	{
+		return monster<ScriptAI1_2>("Monster1_2", s =>
+		{
+			var bullet = obj("Bullet");
+			bullet.tag = "BoundMonsterAtk";
+			bullet.AddComponent<Rigidbody>().useGravity = false;
+			trigger(bullet, 0.4f, 0.4f, 1);
+			bullet.AddComponent<ScriptBulletAtk>();
+			s.boundAtkOut = prefab(bullet);
+		});
+	}
+
+	// null public fields get stand-ins: blank art, and children holding the component a field asks for
+	static readonly Type[] childTypes = { typeof(ParticleEmitter), typeof(ParticleRenderer), typeof(ParticleSystem), typeof(TrailRenderer), typeof(Renderer), typeof(tk2dTextMesh), typeof(UILabel) };
+	static void autofill(GameObject g)
+	{
+		foreach (var t in g.allTransforms())
+			foreach (var script in t.gameObject.GetComponents(typeof(MonoBehaviour)))
+				foreach (var f in script.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
+				{
+					if (f.GetValue(script) != null) continue;
+					var type = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType;
+					Func<int, object> make = null;
+					if (type == typeof(Texture) || type == typeof(Texture2D) || type == typeof(AudioClip) || type == typeof(Material)) make = i => Activator.CreateInstance(type);
+					else if (childTypes.Contains(type)) make = i => child(script, f.Name + i).AddComponent(type);
+					else if (type == typeof(Transform)) make = i => shape(f.Name + i, script.transform, script.transform.position.x, script.transform.position.y, script.transform.position.z).transform;
+					else if (type == typeof(GameObject)) make = i => shape(f.Name + i, script.transform, script.transform.position.x, script.transform.position.y, script.transform.position.z);
+					if (make == null) continue;
+					if (!f.FieldType.IsArray) { f.SetValue(script, make(0)); continue; }
+					int length = type == typeof(AudioClip) || type == typeof(Texture) ? 16 : 5;
+					var array = Array.CreateInstance(type, length);
+					for (int i = 0; i < length; i++) array.SetValue(make(i), i);
+					f.SetValue(script, array);
+				}
+	}
+
+	static GameObject child(Component script, string name)
+	{
+		var p = script.transform.position;
+		return obj(name, script.transform, p.x, p.y, p.z);
+	}
+}
