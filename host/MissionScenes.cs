@@ -23,20 +23,28 @@ public static partial class Scenes
 		{ "Mission1_3", new Stage { next = "Mission1_4", zones = new[] { new[] { ai1_3, ai1_1 }, new[] { ai1_3, ai1_2, ai1_3 } } } },
 	};
 
-	// the path's nodes are 12 apart on x; fight zones lie between nodes 1-2 and 3-4; the pit is at x 33-35
+	// the path's nodes are 12 apart on x; fight zones lie between nodes 1-2 and 3-4; the pit is at x 32-36
 	public const float nodeSpacing = 12;
 	static void mission(string name)
 	{
 		var stage = stages[name];
+		// the skill clips last as long as the player's hit windows in them
+		Animation.clipLengths["Skill2Atk"] = 2.7f;
+		Animation.clipLengths["Skill3Atk"] = 1.5f;
 		var path = obj("Path").AddComponent<iTweenPath>();
 		path.pathName = "Path" + name;
 		path.nodes = Enumerable.Range(0, 6).Select(i => new Vector3(i * nodeSpacing, 0, 0)).ToList();
 
-		ground(-6, 33);
-		ground(35, 66);
-		var pit = obj("CheckDownFall", null, 34, -3, 0).AddComponent<Collider>();
+		ground(-6, 32);
+		ground(36, 66);
+		var pit = obj("CheckDownFall", null, 34, -2, 0).AddComponent<Collider>();
 		pit.isTrigger = true;
-		pit.size = new Vector3(2, 1, 10);
+		pit.size = new Vector3(4, 3.4f, 10);
+
+		var trap = shape("Trap", null, 8, 0.5f, 0);
+		trap.tag = "Trap";
+		trigger(trap, 1, 1, 2);
+		trap.AddComponent<ScriptTrapCollision>();
 
 		var player = buildPlayer(2, "BoundPlayerAtkOut");
 		buildCamera();

@@ -1398,7 +1398,7 @@ public class ScriptPlayerControl : MonoBehaviour
 						if (LocalizeManager.language == Language.UK) {
 							GlobalVar.achiveUnlock.Add("Skill Master");
 						} else if (LocalizeManager.language == Language.Cn) {
-							GlobalVar.achiveUnlock.Add("身轻如燕");
+							GlobalVar.achiveUnlock.Add("技能大师");
 						}
 					}
 				}
@@ -1434,7 +1434,7 @@ public class ScriptPlayerControl : MonoBehaviour
 						if (LocalizeManager.language == Language.UK) {
 							GlobalVar.achiveUnlock.Add("Skill Master");
 						} else if (LocalizeManager.language == Language.Cn) {
-							GlobalVar.achiveUnlock.Add("身轻如燕");
+							GlobalVar.achiveUnlock.Add("技能大师");
 						}
 					}
 				}
@@ -1928,7 +1928,7 @@ public class ScriptPlayerControl : MonoBehaviour
 					if (LocalizeManager.language == Language.UK) {
 						GlobalVar.achiveUnlock.Add("Sprinter");
 					} else if (LocalizeManager.language == Language.Cn) {
-						GlobalVar.achiveUnlock.Add("一飞冲天");
+						GlobalVar.achiveUnlock.Add("冲击能手");
 					}
 				}
 			}

@@ -124,10 +124,27 @@ public class MainMenuTests
 		Assert.Equal(Language.Cn, LocalizeManager.language);
 		Assert.Equal("开始", text("TextPlay"));
 		Assert.Equal(1, PlayerPrefs.GetInt("Language"));
-		typeof(LocalizeManager).TypeInitializer.Invoke(null, null);
-		Assert.Equal(Language.Cn, LocalizeManager.language);
 		click("btLanguage");
 		Assert.Equal("Play", text("TextPlay"));
+	}
+
+	[Fact]
+	public void theNextStartKeepsTheSavedLanguage()
+	{
+		string prefs = System.IO.Path.GetTempFileName();
+		System.IO.File.WriteAllText(prefs, "Language\t1\n");
+		var start = new System.Diagnostics.ProcessStartInfo("dotnet", typeof(Host).Assembly.Location + " MainMenu") { RedirectStandardInput = true, RedirectStandardOutput = true };
+		start.Environment["GAME_PREFS"] = prefs;
+		using (var host = System.Diagnostics.Process.Start(start))
+		{
+			host.StandardInput.WriteLine("run 0.5");
+			host.StandardInput.WriteLine("show");
+			host.StandardInput.Close();
+			string shown = host.StandardOutput.ReadToEnd();
+			host.WaitForExit();
+			Assert.Contains("language Cn", shown);
+			Assert.Contains("text TextPlay: 开始", shown);
+		}
 	}
 
 	[Fact]
