@@ -83,7 +83,8 @@ public static class Host
 			lines.Add(string.Format("level {0} exp {1} money {2} hp {3} sp {4} statPoint {5} soundVolume {6} language {7}",
 				GlobalVar.level, GlobalVar.exp, GlobalVar.money, GlobalVar.hp, GlobalVar.sp, GlobalVar.statPoint, GlobalVar.soundVolume, LocalizeManager.language));
 		if (GameObject.Find("0INIT") != null && GlobalVar.player != null)
-			lines.Add(string.Format("player at {0:F1} {1:F1} fight {2} monsters {3}", GlobalVar.player.position.x, GlobalVar.player.position.y, GlobalVar.fightMode ? "on" : "off", GameObject.FindGameObjectsWithTag("Monster").Length));
+			lines.Add(string.Format("player at {0:F1} {1:F1} facing {2} fight {3} monsters at [{4}]", GlobalVar.player.position.x, GlobalVar.player.position.y, GlobalVar.player.forward.x > 0 ? "right" : "left", GlobalVar.fightMode ? "on" : "off",
+				string.Join(" ", GameObject.FindGameObjectsWithTag("Monster").Select(m => m.transform.position.x.ToString("F1")))));
 		foreach (var label in (UILabel[])UnityEngine.Object.FindObjectsOfType(typeof(UILabel)))
 			if (label.text != "") lines.Add("text " + label.name + ": " + label.text);
 		foreach (var mesh in (tk2dTextMesh[])UnityEngine.Object.FindObjectsOfType(typeof(tk2dTextMesh)))
