@@ -21,6 +21,15 @@ public static partial class Scenes
 		{ "Mission1_1", new Stage { next = "Mission1_2", zones = new[] { new[] { ai1_1, ai1_1 }, new[] { ai1_1, ai1_2 } } } },
 		{ "Mission1_2", new Stage { next = "Mission1_3", zones = new[] { new[] { ai1_2, ai1_1 }, new[] { ai1_2, ai1_3 } } } },
 		{ "Mission1_3", new Stage { next = "Mission1_4", zones = new[] { new[] { ai1_3, ai1_1 }, new[] { ai1_3, ai1_2, ai1_3 } } } },
+		{ "Mission1_4", new Stage { zones = new[] { new[] { boss1 } } } },
+		{ "Mission2_1", new Stage { next = "Mission2_2", zones = new[] { new[] { ai2_1, ai2_1 }, new[] { ai2_1, ai2_2 } } } },
+		{ "Mission2_2", new Stage { next = "Mission2_3", zones = new[] { new[] { ai2_2, ai2_1 }, new[] { ai2_2, ai2_3 } } } },
+		{ "Mission2_3", new Stage { next = "Mission2_4", zones = new[] { new[] { ai2_3, ai2_1 }, new[] { ai2_3, ai2_2, ai2_3 } } } },
+		{ "Mission2_4", new Stage { zones = new[] { new[] { boss2 } } } },
+		{ "Mission3_1", new Stage { next = "Mission3_2", zones = new[] { new[] { ai3_1, ai3_1 }, new[] { ai3_1, ai3_2 } } } },
+		{ "Mission3_2", new Stage { next = "Mission3_3", zones = new[] { new[] { ai3_2, ai3_1 }, new[] { ai3_2, ai3_3 } } } },
+		{ "Mission3_3", new Stage { next = "Mission3_4", zones = new[] { new[] { ai3_3, ai3_1 }, new[] { ai3_3, ai3_2, ai3_3 } } } },
+		{ "Mission3_4", new Stage { zones = new[] { new[] { boss3 } } } },
 	};
 
 	// the path's nodes are 12 apart on x; fight zones lie between nodes 1-2 and 3-4; the pit is at x 32-36
@@ -61,18 +70,22 @@ public static partial class Scenes
 		init.missionUnlockOnWin = stage.unlock;
 		init.checkPoint = new[] { checkPoint(0, 4), checkPoint(1, 29) };
 		init.fightZonePathIndex = new[] { 1, 3 };
-		init.fightZoneMonster = stage.zones.Select((monsters, z) =>
+		init.fightZoneMonsterCount = stage.zones.Select(z => z.Length).ToArray();
+		init.fightZoneMonster = stage.zones.SelectMany((monsters, z) => monsters.Select((make, i) =>
 		{
-			var zone = obj("FightZone" + z);
-			for (int i = 0; i < monsters.Length; i++)
-			{
-				var m = monsters[i]();
-				m.transform.parent = zone.transform;
-				m.transform.position = new Vector3((init.fightZonePathIndex[z] + 1) * nodeSpacing - 1 - 1.5f * i, 0.1f, 0);
-			}
-			zone.SetActive(false);
-			return zone;
-		}).ToArray();
+			var m = make();
+			m.transform.position = new Vector3((init.fightZonePathIndex[z] + 1) * nodeSpacing - 1 - 1.5f * i, 0.1f, 0);
+			m.SetActive(false);
+			return m;
+		})).ToArray();
+	}
+
+	// the end of a mission: the full-screen ad shows
+	static void endMission(int mission)
+	{
+		obj("Ads").AddComponent<LunarAdmob>();
+		camera("Main Camera", 0, 0, -10).tag = "MainCamera";
+		obj("EndMission").AddComponent<ScriptEndMission>().mission = mission;
 	}
 
 	// solid ground from x0 to x1 with its top at y 0, and a Terrain trigger a little above it that tells the player it stands
@@ -214,6 +227,8 @@ public static partial class Scenes
 		hud.showCombo = shape("ShowCombo", gui, 4, 1001, 0).transform;
 		hud.showCombo.gameObject.AddComponent<tk2dTextMesh>();
 		hud.textShowMoney = obj("TextShowMoney", gui, 4, 1003, 0).AddComponent<tk2dTextMesh>();
+		var bossHp = obj("HP_boss", gui, 0, 1003.5f, 0);
+		shape("Boss HP_Bar", bossHp.transform, 0, 1003.5f, 0);
 		foreach (var n in new[] { "MoveController", "AtkController", "DashController", "JumpController" }) box(n, gui, -4 + 2 * Array.IndexOf(new[] { "MoveController", "AtkController", "DashController", "JumpController" }, n), 997, 0);
 		foreach (var n in new[] { "moGuiMoveLeft", "moGuiMoveRight", "moGuiAtk", "moGuiJump", "moGuiDash" }) shape(n, gui, 0, 997, 1);
 	}
@@ -260,37 +275,123 @@ public static partial class Scenes
 		box("PauseHit", null, 4.5f, 1003, 0, 0.5f).transform.parent = GameObject.Find("CameraGUI").transform;
 	}
 
-	// ---- monsters of mission 1 ----
+	// ---- monsters ----
+	// a monster's body, its hitboxes (boundAtk*, in front), the points it shoots from (targetAtk*), its own parts (iTransform...)
 	static GameObject monster<T>(string name, Action<T> more = null) where T : MonoBehaviour, new()
 	{
 		var m = body(name, "Monster", null, 0);
-		var bound = obj("BoundAtk", m.transform, 0, 1, 1);
-		bound.tag = "BoundMonsterAtk";
-		trigger(bound, 1.2f, 2, 1.2f);
 		var script = m.AddComponent<T>();
-		set(script, "boundAtk", bound.transform);
-		set(script, "matRenderer", new[] { m.transform.GetChild(0).renderer });
-		set(script, "money", moneyPrefab());
-		set(script, "textShowDamage", textShowDamagePrefab());
+		foreach (var f in typeof(T).GetFields(BindingFlags.Instance | BindingFlags.Public))
+		{
+			if (f.Name.StartsWith("boundAtk") && f.FieldType == typeof(Transform))
+			{
+				var bound = obj(f.Name, m.transform, 0, 1, 1);
+				bound.tag = "BoundMonsterAtk";
+				trigger(bound, 1.2f, 2, 1.2f);
+				f.SetValue(script, bound.transform);
+			}
+			else if (f.Name.StartsWith("targetAtk", StringComparison.OrdinalIgnoreCase)) f.SetValue(script, obj(f.Name, m.transform, 0, 1, 1).transform);
+			else if (f.Name == "iTransform") f.SetValue(script, m.transform);
+			else if (f.Name == "iRigidbody") f.SetValue(script, m.rigidbody);
+			else if (f.Name == "iAnimation") f.SetValue(script, m.animation);
+			else if (f.Name == "matRenderer") f.SetValue(script, new[] { m.transform.GetChild(0).renderer });
+			else if (f.Name == "money") f.SetValue(script, moneyPrefab());
+			else if (f.Name == "textShowDamage") f.SetValue(script, textShowDamagePrefab());
+		}
 		more?.Invoke(script);
 		return m;
 	}
 
-	static void set(object script, string field, object value) { script.GetType().GetField(field).SetValue(script, value); }
+	// a monster's missile: a trigger that hurts the player's hurtbox, moved by its rigidbody
+	static GameObject missile<T>(string name, bool gravity = false, bool solid = false) where T : MonoBehaviour, new()
+	{
+		var g = shape(name);
+		g.tag = "BoundMonsterAtk";
+		g.AddComponent<Rigidbody>().useGravity = gravity;
+		if (solid) g.AddComponent<Collider>().size = new Vector3(1, 1, 1);
+		else trigger(g, 0.5f, 0.5f, 1);
+		g.AddComponent<T>();
+		return prefab(g);
+	}
+
+	// attack clips as long as the last hit window in them
+	static GameObject clips(GameObject monster, float length)
+	{
+		foreach (var clip in new[] { "Atk1", "Atk2", "Atk3", "Atk4" }) monster.animation[clip].length = length;
+		return monster;
+	}
 
 	static GameObject ai1_1() { return monster<ScriptAI1_1>("Monster1_1"); }
 	static GameObject ai1_3() { return monster<ScriptAI1_3>("Monster1_3"); }
-	static GameObject ai1_2()
+	static GameObject ai1_2() { return monster<ScriptAI1_2>("Monster1_2", s => s.boundAtkOut = missile<ScriptBulletAtk>("Bullet")); }
+	static GameObject ai2_1() { return monster<ScriptAI2_1>("Monster2_1", s => s.knifeThrow = missile<ScriptKnifeThrow>("Knife")); }
+	static GameObject ai2_2()
 	{
-		return monster<ScriptAI1_2>("Monster1_2", s =>
+		return monster<ScriptAI2_2>("Monster2_2", s =>
 		{
-			var bullet = obj("Bullet");
-			bullet.tag = "BoundMonsterAtk";
-			bullet.AddComponent<Rigidbody>().useGravity = false;
-			trigger(bullet, 0.4f, 0.4f, 1);
-			bullet.AddComponent<ScriptBulletAtk>();
-			s.boundAtkOut = prefab(bullet);
+			s.iceBolt = missile<ScriptIceBolt>("IceBolt");
+			var blast = shape("IceBlast");
+			blast.tag = "BoundMonsterAtk";
+			trigger(blast, 2, 2, 2);
+			blast.AddComponent<ScriptIceBlast>();
+			s.iceBlast = prefab(blast);
 		});
+	}
+	static GameObject ai2_3() { return clips(monster<ScriptAI2_3>("Monster2_3"), 1.5f); }
+	static GameObject ai3_1() { return clips(monster<ScriptAI3_1>("Monster3_1"), 1.2f); }
+	static GameObject ai3_2() { return clips(monster<ScriptAI3_2>("Monster3_2", s => s.arrow = missile<ScriptBoneArrow>("BoneArrow")), 1.5f); }
+	static GameObject ai3_3()
+	{
+		return clips(monster<ScriptAI3_3>("Monster3_3", s =>
+		{
+			s.magicBullet = missile<ScriptMagicBullet>("MagicBullet");
+			// the body's hits reach the monster through a bound that follows it
+			var bound = obj("Monster3_3Bound", s.transform, 0, 1, 0);
+			trigger(bound, 0.8f, 2, 0.8f, 0);
+			var b = bound.AddComponent<ScriptAI3_3Bound>();
+			b.goScript = s.transform;
+			b.goRoot = s.transform;
+		}), 2.3f);
+	}
+
+	static GameObject boss1()
+	{
+		return clips(monster<ScriptAI1_Boss>("MonsterBoss1", s =>
+		{
+			var kiki = shape("Kiki");
+			kiki.tag = "BoundMonsterAtk";
+			kiki.AddComponent<Rigidbody>();
+			kiki.AddComponent<Collider>().size = new Vector3(0.6f, 1, 0.6f);
+			kiki.AddComponent<Animation>();
+			kiki.AddComponent<ScriptKikiAtk>();
+			s.kiki = prefab(kiki);
+		}), 1.3f);
+	}
+	static GameObject boss2()
+	{
+		return clips(monster<ScriptAI2_Boss>("MonsterBoss2", s =>
+		{
+			var drop = missile<ScriptIceDrop>("IceDrop", true);
+			drop.rigidbody.isKinematic = true;
+			s.iceDrop = drop;
+			s.iceSmoke = prefab(shape("IceSmoke"));
+		}), 2.2f);
+	}
+	// the third boss keeps the name its summons look for
+	static GameObject boss3()
+	{
+		return clips(monster<ScriptAI3_Boss>("MonsterBoss3(Clone)", s =>
+		{
+			var bullet = missile<ScriptMagicBulletBoss>("MagicBulletBoss");
+			bullet.GetComponent<ScriptMagicBulletBoss>().fireBullet = missile<ScriptMagicBulletBossSplash>("MagicBulletBossSplash");
+			s.magicAtk1 = bullet;
+			s.skullAtk2 = missile<ScriptMagicSkullBullet>("MagicSkullBullet");
+			s.bigSkullAtk3 = missile<ScriptMagicSkull>("MagicSkull", true, true);
+			s.summonMonster = prefab(monster<ScriptAISummon>("Summon"));
+			s.effectWarp = prefab(shape("EffectWarp"));
+			s.limitXMin = nodeSpacing + 1;
+			s.limitXMax = 2 * nodeSpacing - 1;
+		}), 2.4f);
 	}
 
 	// null public fields get stand-ins: blank art, and children holding the component a field asks for

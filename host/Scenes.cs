@@ -14,7 +14,8 @@ public static partial class Scenes
 			case "Title": title(); break;
 			case "MainMenu": mainMenu(); break;
 			default:
-				if (stages.ContainsKey(name)) { mission(name); break; } Engine.log("the host builds no scene " + name); break;
+				if (stages.ContainsKey(name)) { mission(name); break; }
+				if (name.StartsWith("EndMission")) { endMission(name[name.Length - 1] - '0'); break; } Engine.log("the host builds no scene " + name); break;
 		}
 		foreach (var g in Engine.objects.ToList()) autofill(g);
 	}
@@ -37,7 +38,7 @@ public static partial class Scenes
 		return g;
 	}
 
-	static GameObject shape(string name, Transform parent, float x = 0, float y = 0, float z = 0)
+	static GameObject shape(string name, Transform parent = null, float x = 0, float y = 0, float z = 0)
 	{
 		var g = obj(name, parent, x, y, z);
 		g.AddComponent<Renderer>();

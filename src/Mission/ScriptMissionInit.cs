@@ -3,8 +3,10 @@ using System.Collections;
 
 // The mission controller on "0INIT" for the tutorial and the stages Mission1_1..3_4, in the manner of ScriptArenaInit.
 // The stage's fight zones lie along its path: passing the middle of zone i (between the path nodes fightZonePathIndex[i]
-// and the next) starts its fight and wakes its monsters (fightZoneMonster[i], kept inactive till then). When they are all
-// dead the fight ends; clearing the last zone wins the stage and loads nextSceneName.
+// and the next) starts its fight and wakes its monsters, the next fightZoneMonsterCount[i] of fightZoneMonster, kept
+// inactive till then. When they are all dead and gone (messageDie counts them down; a boss's summons count too, so the
+// zone also waits for its own monsters to leave the scene) the fight ends; clearing the last zone wins the stage and
+// loads nextSceneName.
 public class ScriptMissionInit : MonoBehaviour
 {
 	Vector3[] path;
@@ -12,10 +14,12 @@ public class ScriptMissionInit : MonoBehaviour
 	public string nextSceneName;
 	public int missionUnlockOnWin;
 	public int[] fightZonePathIndex;
+	public int[] fightZoneMonsterCount;
 	public GameObject[] fightZoneMonster;
 	public Transform[] checkPoint;
 	
 	int fightZoneIndex;
+	int fightZoneMonsterFirst;
 	int monAlive;
 	bool isZoneStarted;
 	int checkPointActiveIndex;
@@ -57,6 +61,7 @@ public class ScriptMissionInit : MonoBehaviour
 		}
 		
 		updateFightZone();
+		updateFightEnd();
 	}
 	void messageSlowTime(float t)
 	{
@@ -90,8 +95,11 @@ public class ScriptMissionInit : MonoBehaviour
 				if(!isZoneStarted)
 				{
 					isZoneStarted = true;
-					fightZoneMonster[fightZoneIndex].SetActive(true);
-					monAlive = fightZoneMonster[fightZoneIndex].transform.childCount;
+					monAlive = fightZoneMonsterCount[fightZoneIndex];
+					for(int i = 0; i < monAlive; i++)
+					{
+						fightZoneMonster[fightZoneMonsterFirst + i].SetActive(true);
+					}
 				}
 			}
 		}
@@ -99,17 +107,24 @@ public class ScriptMissionInit : MonoBehaviour
 	void messageDie()
 	{
 		monAlive--;
+	}
+	void updateFightEnd()
+	{
+		if(!isZoneStarted || monAlive > 0) return;
 		
-		if(monAlive <= 0 && isZoneStarted)
+		for(int i = 0; i < fightZoneMonsterCount[fightZoneIndex]; i++)
 		{
-			GlobalVar.fightMode = false;
-			isZoneStarted = false;
-			fightZoneIndex++;
-			
-			if(fightZoneIndex >= fightZonePathIndex.Length)
-			{
-				StartCoroutine(missionWin());
-			}
+			if(fightZoneMonster[fightZoneMonsterFirst + i] != null) return;
+		}
+		
+		GlobalVar.fightMode = false;
+		isZoneStarted = false;
+		fightZoneMonsterFirst += fightZoneMonsterCount[fightZoneIndex];
+		fightZoneIndex++;
+		
+		if(fightZoneIndex >= fightZonePathIndex.Length)
+		{
+			StartCoroutine(missionWin());
 		}
 	}
 	IEnumerator missionWin()

@@ -16,15 +16,16 @@ public class MissionTests
 		Stage.knockOut(zone[0]);
 		Assert.True(GlobalVar.fightMode);
 		Stage.knockOut(zone[1]);
+		Stage.waitFightEnd();
 		Assert.False(GlobalVar.fightMode);
 		Stage.walkTo(43);
 		Assert.Equal(new[] { 3, 4 }, GlobalVar.indexPathFightMode);
 		foreach (var m in Stage.monsters().Where(m => !zone.Contains(m))) Stage.knockOut(m);
-		Host.run(2);
+		Stage.waitFightEnd();
 		Assert.Equal("Mission1_1", Application.loadedLevelName);
 		Assert.Equal(1, PlayerPrefs.GetInt("aSwordMaster"));
 		Assert.Equal(0, PlayerPrefs.GetInt("aDodgeMaster"));
-		Host.run(1.5f);
+		Host.run(3);
 		Assert.Equal("Mission1_2", Application.loadedLevelName);
 		Assert.Empty(Engine.errors);
 	}
@@ -213,6 +214,7 @@ public class MissionTests
 		Assert.True(hud.tWarning.enabled);
 		Host.run(2);
 		foreach (var m in Stage.monsters()) Stage.knockOut(m);
+		Stage.waitFightEnd();
 		Host.run(0.1f);
 		Assert.True(hud.tGoText.enabled);
 		GlobalVar.hp = 50;

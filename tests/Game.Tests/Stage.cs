@@ -48,13 +48,20 @@ public static class Stage
 
 	public static MonoBehaviour ai(GameObject monster) { return (MonoBehaviour)monster.GetComponents(typeof(MonoBehaviour))[0]; }
 
-	// walks into the first fight zone and knocks its monsters out
+	// walks into the first fight zone, knocks its monsters out and waits till they are gone
 	public static void clearZone()
 	{
 		walkTo(19);
 		foreach (var m in monsters()) knockOut(m);
+		waitFightEnd();
+	}
+
+	// the fight ends when the zone's dead monsters have left the scene
+	public static void waitFightEnd()
+	{
+		for (int i = 0; i < 100 && GlobalVar.fightMode; i++) Host.run(0.1f);
 	}
 
 	// the blow a finisher deals, through the monster's own receiver
-	public static void knockOut(GameObject monster) { monster.SendMessage("messageGetDamageKnock", 999f); }
+	public static void knockOut(GameObject monster) { monster.SendMessage("messageGetDamageKnock", 99999f); }
 }

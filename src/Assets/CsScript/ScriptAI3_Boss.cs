@@ -672,7 +672,7 @@ public class ScriptAI3_Boss : MonoBehaviour {
 			if(LocalizeManager.language==Language.En){
 				GlobalVar.achiveUnlock.Add("Under Taker");
 			} else if(LocalizeManager.language==Language.Cn){
-				GlobalVar.achiveUnlock.Add("冰雪王者");
+				GlobalVar.achiveUnlock.Add("黑暗勇士");
 			}
 		}
 		
