@@ -33,7 +33,10 @@ public static class Host
 				var parts = arg.Split(' ');
 				key((KeyCode)Enum.Parse(typeof(KeyCode), parts[0]), parts.Length < 2 || parts[1] == "down");
 				break;
-			case "click": click(arg); break;
+			case "click":
+				var clickArgs = arg.Split(' ');
+				click(clickArgs[0], clickArgs.Length > 1 ? float.Parse(clickArgs[1], System.Globalization.CultureInfo.InvariantCulture) : 0);
+				break;
 			case "button": button(arg); break;
 			case "show": print(show()); break;
 			default: print("unknown command " + words[0]); break;
@@ -47,8 +50,8 @@ public static class Host
 
 	public static void key(KeyCode code, bool down) { Input.setKey(code, down); }
 
-	// mouse down and up over the collider, as seen by the first enabled camera whose ray reaches it
-	public static bool click(string name)
+	// mouse down and up over the collider (held that many seconds between), as seen by the first enabled camera whose ray reaches it
+	public static bool click(string name, float hold = 0)
 	{
 		foreach (var collider in ((Collider[])UnityEngine.Object.FindObjectsOfType(typeof(Collider))).Where(c => c.name == name && c.enabled))
 			foreach (var cam in (Camera[])UnityEngine.Object.FindObjectsOfType(typeof(Camera)))
@@ -59,6 +62,7 @@ public static class Host
 				if (screen.z <= 0 || screen.x < 0 || screen.y < 0 || screen.x > Screen.width || screen.y > Screen.height || !Physics.Raycast(cam.ScreenPointToRay(screen), out hit, 100) || hit.collider != collider) continue;
 				Input.setMouse(screen, true);
 				Engine.Tick(frameTime);
+				run(hold);
 				Input.setMouse(screen, false);
 				Engine.Tick(frameTime);
 				return true;

@@ -13,11 +13,14 @@ public static partial class Scenes
 	{
 		public string next;
 		public int unlock;
+		public string swordTag = "BoundPlayerAtkOut";
 		public Func<GameObject>[][] zones;
 	}
 
 	static readonly Dictionary<string, Stage> stages = new Dictionary<string, Stage>
 	{
+		// the tutorial's training dummy takes the sword (BoundPlayerAtk), its skill dummy the skills; a last dummy after the shop hints
+		{ "MissionTutorial", new Stage { next = "MainMenu", unlock = 1, swordTag = "BoundPlayerAtk", zones = new[] { new[] { aiT01 }, new[] { aiT02 }, new[] { aiT01 } } } },
 		{ "Mission1_1", new Stage { next = "Mission1_2", zones = new[] { new[] { ai1_1, ai1_1 }, new[] { ai1_1, ai1_2 } } } },
 		{ "Mission1_2", new Stage { next = "Mission1_3", zones = new[] { new[] { ai1_2, ai1_1 }, new[] { ai1_2, ai1_3 } } } },
 		{ "Mission1_3", new Stage { next = "Mission1_4", zones = new[] { new[] { ai1_3, ai1_1 }, new[] { ai1_3, ai1_2, ai1_3 } } } },
@@ -32,7 +35,7 @@ public static partial class Scenes
 		{ "Mission3_4", new Stage { zones = new[] { new[] { boss3 } } } },
 	};
 
-	// the path's nodes are 12 apart on x; fight zones lie between nodes 1-2 and 3-4; the pit is at x 32-36
+	// the path's nodes are 12 apart on x; fight zones lie between nodes 1-2, 3-4 (and 5-6); the pit is at x 32-36
 	public const float nodeSpacing = 12;
 	static void mission(string name)
 	{
@@ -42,10 +45,11 @@ public static partial class Scenes
 		Animation.clipLengths["Skill3Atk"] = 1.5f;
 		var path = obj("Path").AddComponent<iTweenPath>();
 		path.pathName = "Path" + name;
-		path.nodes = Enumerable.Range(0, 6).Select(i => new Vector3(i * nodeSpacing, 0, 0)).ToList();
+		int nodes = 2 * stage.zones.Length + 2;
+		path.nodes = Enumerable.Range(0, nodes).Select(i => new Vector3(i * nodeSpacing, 0, 0)).ToList();
 
 		ground(-6, 32);
-		ground(36, 66);
+		ground(36, (nodes - 1) * nodeSpacing + 6);
 		var pit = obj("CheckDownFall", null, 34, -2, 0).AddComponent<Collider>();
 		pit.isTrigger = true;
 		pit.size = new Vector3(4, 3.4f, 10);
@@ -55,7 +59,8 @@ public static partial class Scenes
 		trigger(trap, 1, 1, 2);
 		trap.AddComponent<ScriptTrapCollision>();
 
-		var player = buildPlayer(2, "BoundPlayerAtkOut");
+		var player = buildPlayer(2, stage.swordTag);
+		if (name == "MissionTutorial") tutorialHints();
 		buildCamera();
 		buildHud();
 		buildPauseMenu();
@@ -69,7 +74,7 @@ public static partial class Scenes
 		init.nextSceneName = stage.next;
 		init.missionUnlockOnWin = stage.unlock;
 		init.checkPoint = new[] { checkPoint(0, 4), checkPoint(1, 29) };
-		init.fightZonePathIndex = new[] { 1, 3 };
+		init.fightZonePathIndex = stage.zones.Select((z, i) => 2 * i + 1).ToArray();
 		init.fightZoneMonsterCount = stage.zones.Select(z => z.Length).ToArray();
 		init.fightZoneMonster = stage.zones.SelectMany((monsters, z) => monsters.Select((make, i) =>
 		{
@@ -78,6 +83,15 @@ public static partial class Scenes
 			m.SetActive(false);
 			return m;
 		})).ToArray();
+	}
+
+	// the tutorial's hints on the HUD camera and in the pause menu
+	static void tutorialHints()
+	{
+		var hints = obj("TutorIconControl").AddComponent<ScriptTutorialIconControl>();
+		hints.txtLvUp = label("TextLvUp", hints.transform, 0, 3001, 0, "Level up! Pause to add a stat point");
+		hints.txtSelectStat = label("TextSelectStat", hints.transform, 0, 2001, -2, "Select a stat");
+		foreach (var n in new[] { "IconAtkX", "TextAtkX", "TextAtkX2" }) shape(n, null, 4, 2, 0);
 	}
 
 	// the end of a mission: the full-screen ad shows
@@ -189,7 +203,7 @@ public static partial class Scenes
 		var sword = obj("BoundAtkSword", p.transform, x + 0.9f, 1, 0);
 		sword.tag = swordTag;
 		trigger(sword, 1.2f, 2, 1.6f);
-		if (swordTag == "BoundPlayerAtkOut") sword.AddComponent<ScriptBoundSword>();
+		sword.AddComponent<ScriptBoundSword>();
 
 		var hurt = obj("BoundPlayer", null, x, 1, 0);
 		trigger(hurt, 0.8f, 2, 0.8f);
@@ -218,19 +232,19 @@ public static partial class Scenes
 	// the HUD and the touch controls on the GUI camera, far above the stage
 	static void buildHud()
 	{
-		var gui = camera("CameraGUI", 0, 1000, -10).transform;
-		var hud = obj("GUI_Controller", gui, 0, 1000, 0).AddComponent<ScriptGUIControl>();
-		hud.iconTransform = many(3, i => shape("Icon" + i, gui, -4 + 4 * i, 1003, 0).transform);
-		var achive = obj("AchiveUnlock", gui, 0, 1002, 0);
+		var gui = camera("CameraGUI", 0, 3000, -10).transform;
+		var hud = obj("GUI_Controller", gui, 0, 3000, 0).AddComponent<ScriptGUIControl>();
+		hud.iconTransform = many(3, i => shape("Icon" + i, gui, -4 + 4 * i, 3003, 0).transform);
+		var achive = obj("AchiveUnlock", gui, 0, 3002, 0);
 		hud.achiveTransform = new[] { achive.transform };
-		hud.achiveUnlockName = label("AchiveUnlockName", achive.transform, 0, 1002, 0);
-		hud.showCombo = shape("ShowCombo", gui, 4, 1001, 0).transform;
+		hud.achiveUnlockName = label("AchiveUnlockName", achive.transform, 0, 3002, 0);
+		hud.showCombo = shape("ShowCombo", gui, 4, 3001, 0).transform;
 		hud.showCombo.gameObject.AddComponent<tk2dTextMesh>();
-		hud.textShowMoney = obj("TextShowMoney", gui, 4, 1003, 0).AddComponent<tk2dTextMesh>();
-		var bossHp = obj("HP_boss", gui, 0, 1003.5f, 0);
-		shape("Boss HP_Bar", bossHp.transform, 0, 1003.5f, 0);
-		foreach (var n in new[] { "MoveController", "AtkController", "DashController", "JumpController" }) box(n, gui, -4 + 2 * Array.IndexOf(new[] { "MoveController", "AtkController", "DashController", "JumpController" }, n), 997, 0);
-		foreach (var n in new[] { "moGuiMoveLeft", "moGuiMoveRight", "moGuiAtk", "moGuiJump", "moGuiDash" }) shape(n, gui, 0, 997, 1);
+		hud.textShowMoney = obj("TextShowMoney", gui, 4, 3003, 0).AddComponent<tk2dTextMesh>();
+		var bossHp = obj("HP_boss", gui, 0, 3003.5f, 0);
+		shape("Boss HP_Bar", bossHp.transform, 0, 3003.5f, 0);
+		foreach (var n in new[] { "MoveController", "AtkController", "DashController", "JumpController" }) box(n, gui, -4 + 2 * Array.IndexOf(new[] { "MoveController", "AtkController", "DashController", "JumpController" }, n), 2997, 0);
+		foreach (var n in new[] { "moGuiMoveLeft", "moGuiMoveRight", "moGuiAtk", "moGuiJump", "moGuiDash" }) shape(n, gui, 0, 2997, 1);
 	}
 
 	// the pause menu with its stat shop and the store, on its own camera
@@ -240,7 +254,6 @@ public static partial class Scenes
 		var t = cam.transform;
 		var menu = obj("GUI_MainGame", t, 0, 2000, 0);
 		var main = menu.AddComponent<ScriptGUIMainGame>();
-		menu.AddComponent<ScriptPopupMenu>();
 		menu.AddComponent<InAppStore>();
 		main.CamGUIMain = cam;
 		main.overScreenTexture = many<Texture>(2, i => new Texture2D());
@@ -253,16 +266,29 @@ public static partial class Scenes
 		main.textProductDescribe = obj("TextProductDescribe", t, 0, 1999, -2).AddComponent<tk2dTextMesh>();
 		main.warningInternet = obj("WarningInternet", t, 0, 1998, -2).AddComponent<tk2dTextMesh>();
 		main.btCash = many(2, i => box("btCashStore" + i, t, 4, 1998 + i, 1, 0.5f).transform);
-		main.showCashAll = new[] { shape("CashPanel", t, 0, 2000, -2.5f).transform, box("BTCash1", t, -1, 2000, -3).transform, box("BTCash2", t, 1, 2000, -3).transform, box("ExitCash", t, 2.5f, 2001.5f, -3, 0.5f).transform };
+		// BTCash1 buys money from the menu, BTCash2 from a shop popup that lacks it; the store's table has ExitCash
+		box("BTCash1", t, 4, 2000.5f, 0, 0.5f);
+		main.showCashAll = new[] { shape("CashPanel", t, 0, 2000, -2.5f).transform, box("ExitCash", t, 2.5f, 2001.5f, -3, 0.5f).transform };
 		box("UnPause", t, 4, 2002.5f, 0, 0.5f);
 		box("MainMenuIcon", t, 4, 2001.5f, 0, 0.5f);
 		main.showConfirmMainmenu = new[] { shape("ConfirmPanel", t, 0, 2000, -3.5f).transform, label("TextConfirmMainmenu", t, 0, 2001, -4).transform, box("btShowYes", t, -1, 1999.5f, -4).transform, box("btShowNo", t, 1, 1999.5f, -4).transform };
-		var popup = menu.GetComponent<ScriptPopupMenu>();
+		var popup = main.popup.gameObject.AddComponent<ScriptPopupMenu>();
 		popup.btActive = box("BTActive", main.popup, -1, 2000, -1).transform;
 		popup.btBuy = box("BTBuy", main.popup, 1, 2000, -1).transform;
-		popup.btCash = box("BTBuyCash", main.popup, 0, 1999, -1).transform;
+		popup.btCash = box("BTCash2", main.popup, 0, 1999, -1).transform;
 		popup.textShowDetail = label("TextShowDetail", main.popup, 0, 2001, -1);
 		box("ExitPopupIcon", main.popup, 2, 2001.5f, -1, 0.5f);
+		Func<string, GameObject[]> descriptions = stat => many(5, i =>
+		{
+			var d = label("Des" + stat + i, main.popup, 0, 2000.5f, -1, stat + " level " + (i + 1)).gameObject;
+			d.SetActive(false);
+			return d;
+		});
+		popup.showDesAtk = descriptions("Attack");
+		popup.showDesDef = descriptions("Defence");
+		popup.showDesCombo = descriptions("Combo");
+		popup.showDesAgi = descriptions("Agility");
+		popup.showDesSkill = descriptions("Skill");
 		string[] stats = { "atk", "def", "combo", "agi", "skill" };
 		for (int s = 0; s < 5; s++)
 			for (int i = 0; i < 5; i++)
@@ -272,7 +298,7 @@ public static partial class Scenes
 				icon.iconDeactive = shape("Deactive", icon.transform, -4 + 0.8f * i, 2001 - 0.8f * s, 0.1f).renderer;
 				icon.iconBuy = shape("Buy", icon.transform, -4 + 0.8f * i, 2001 - 0.8f * s, 0.1f).renderer;
 			}
-		box("PauseHit", null, 4.5f, 1003, 0, 0.5f).transform.parent = GameObject.Find("CameraGUI").transform;
+		box("PauseHit", null, 4.5f, 3003, 0, 0.5f).transform.parent = GameObject.Find("CameraGUI").transform;
 	}
 
 	// ---- monsters ----
@@ -321,6 +347,8 @@ public static partial class Scenes
 		return monster;
 	}
 
+	static GameObject aiT01() { return monster<ScriptAIT01>("Dummy"); }
+	static GameObject aiT02() { return monster<ScriptAIT02>("SkillDummy"); }
 	static GameObject ai1_1() { return monster<ScriptAI1_1>("Monster1_1"); }
 	static GameObject ai1_3() { return monster<ScriptAI1_3>("Monster1_3"); }
 	static GameObject ai1_2() { return monster<ScriptAI1_2>("Monster1_2", s => s.boundAtkOut = missile<ScriptBulletAtk>("Bullet")); }

@@ -1167,7 +1167,7 @@ public class ScriptGUIMainGame : MonoBehaviour
 			{
 				PlayerPrefs.SetInt("aBladeDancer",1);
 				if(LocalizeManager.language == Language.En)
-					GlobalVar.achiveUnlock.Add("aBladeDancer");
+					GlobalVar.achiveUnlock.Add("BladeDancer");
 				else if(LocalizeManager.language == Language.Cn)
 					GlobalVar.achiveUnlock.Add("剑舞者");
 			}
@@ -1205,7 +1205,7 @@ public class ScriptGUIMainGame : MonoBehaviour
 			{
 				PlayerPrefs.SetInt("aWindRunner",1);
 				if(LocalizeManager.language == Language.En)
-					GlobalVar.achiveUnlock.Add("aWindRunner");
+					GlobalVar.achiveUnlock.Add("WindRunner");
 				else if(LocalizeManager.language == Language.Cn)
 					GlobalVar.achiveUnlock.Add("风行者");
 			}
