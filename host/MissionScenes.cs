@@ -271,7 +271,7 @@ public static partial class Scenes
 		main.showCashAll = new[] { shape("CashPanel", t, 0, 2000, -2.5f).transform, box("ExitCash", t, 2.5f, 2001.5f, -3, 0.5f).transform };
 		box("UnPause", t, 4, 2002.5f, 0, 0.5f);
 		box("MainMenuIcon", t, 4, 2001.5f, 0, 0.5f);
-		main.showConfirmMainmenu = new[] { shape("ConfirmPanel", t, 0, 2000, -3.5f).transform, label("TextConfirmMainmenu", t, 0, 2001, -4).transform, box("btShowYes", t, -1, 1999.5f, -4).transform, box("btShowNo", t, 1, 1999.5f, -4).transform };
+		main.showConfirmMainmenu = new[] { box("ConfirmPanel", t, 0, 2000, -3.5f, 3).transform, label("TextConfirmMainmenu", t, 0, 2001, -4).transform, box("btShowYes", t, -1, 1999.5f, -4).transform, box("btShowNo", t, 1, 1999.5f, -4).transform };
 		var popup = main.popup.gameObject.AddComponent<ScriptPopupMenu>();
 		popup.btActive = box("BTActive", main.popup, -1, 2000, -1).transform;
 		popup.btBuy = box("BTBuy", main.popup, 1, 2000, -1).transform;
