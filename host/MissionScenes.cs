@@ -40,37 +40,13 @@ public static partial class Scenes
 	static void mission(string name)
 	{
 		var stage = stages[name];
-		// the skill clips last as long as the player's hit windows in them
-		Animation.clipLengths["Skill2Atk"] = 2.7f;
-		Animation.clipLengths["Skill3Atk"] = 1.5f;
-		var path = obj("Path").AddComponent<iTweenPath>();
-		path.pathName = "Path" + name;
-		int nodes = 2 * stage.zones.Length + 2;
-		path.nodes = Enumerable.Range(0, nodes).Select(i => new Vector3(i * nodeSpacing, 0, 0)).ToList();
-
-		ground(-6, 32);
-		ground(36, (nodes - 1) * nodeSpacing + 6);
-		var pit = obj("CheckDownFall", null, 34, -2, 0).AddComponent<Collider>();
-		pit.isTrigger = true;
-		pit.size = new Vector3(4, 3.4f, 10);
-
+		var init = stageBase(name, 2 * stage.zones.Length + 2, stage.swordTag).AddComponent<ScriptMissionInit>();
+		if (name == "MissionTutorial") tutorialHints();
 		var trap = shape("Trap", null, 8, 0.5f, 0);
 		trap.tag = "Trap";
 		trigger(trap, 1, 1, 2);
 		trap.AddComponent<ScriptTrapCollision>();
-
-		var player = buildPlayer(2, stage.swordTag);
-		if (name == "MissionTutorial") tutorialHints();
-		buildCamera();
-		buildHud();
-		buildPauseMenu();
-		var music = obj("XSoundSceneControl");
-		music.AddComponent<AudioSource>();
-		music.AddComponent<ScriptXSoundSceneControl>();
-		obj("Ads").AddComponent<LunarAdmob>();
-
-		var init = obj("0INIT").AddComponent<ScriptMissionInit>();
-		init.pathName = path.pathName;
+		init.pathName = "Path" + name;
 		init.nextSceneName = stage.next;
 		init.missionUnlockOnWin = stage.unlock;
 		init.checkPoint = new[] { checkPoint(0, 4), checkPoint(1, 29) };
@@ -83,6 +59,89 @@ public static partial class Scenes
 			m.SetActive(false);
 			return m;
 		})).ToArray();
+	}
+
+	// what every stage has: its path, the ground with the pit, the player, the camera, the HUD, the pause menu,
+	// the music and the ads; it returns "0INIT" for the stage's controller
+	static GameObject stageBase(string name, int nodes, string swordTag)
+	{
+		// the skill clips last as long as the player's hit windows in them
+		Animation.clipLengths["Skill2Atk"] = 2.7f;
+		Animation.clipLengths["Skill3Atk"] = 1.5f;
+		var path = obj("Path").AddComponent<iTweenPath>();
+		path.pathName = "Path" + name;
+		path.nodes = Enumerable.Range(0, nodes).Select(i => new Vector3(i * nodeSpacing, 0, 0)).ToList();
+
+		ground(-6, 32);
+		ground(36, (nodes - 1) * nodeSpacing + 6);
+		var pit = obj("CheckDownFall", null, 34, -2, 0).AddComponent<Collider>();
+		pit.isTrigger = true;
+		pit.size = new Vector3(4, 3.4f, 10);
+
+		buildPlayer(2, swordTag);
+		buildCamera();
+		buildHud();
+		buildPauseMenu();
+		var music = obj("XSoundSceneControl");
+		music.AddComponent<AudioSource>();
+		music.AddComponent<ScriptXSoundSceneControl>();
+		obj("Ads").AddComponent<LunarAdmob>();
+		return obj("0INIT");
+	}
+
+	// the endless arena: one fight zone (nodes 1-2) where its controller brings waves of the nine mission monsters
+	static void arena()
+	{
+		var init = stageBase("MissionArena", 4, "BoundPlayerAtkOut").AddComponent<ScriptArenaInit>();
+		init.pathName = "PathMissionArena";
+		init.monster = new Func<GameObject>[] { ai1_1, ai1_2, ai1_3, ai2_1, ai2_2, ai2_3, ai3_1, ai3_2, ai3_3 }.Select(make => prefab(make())).ToArray();
+		init.checkPoint = checkPoint(0, 4);
+		var hud = GameObject.Find("CameraGUI").transform;
+		init.showKillCount = obj("ShowKillCount", hud, 0, 3003, 0).AddComponent<tk2dTextMesh>();
+		var result = obj("Interface_Result", hud, 0, 3000, 0).AddComponent<ScriptInterfaceResult>();
+		result.panel = shape("ResultPanel", result.transform, 0, 3000, -1);
+		init.txtYouScore = obj("TxtYouScore", result.panel.transform, -1, 3000, -1.5f).AddComponent<tk2dTextMesh>();
+		init.txtHighScore = obj("TxtHighScore", result.panel.transform, 1, 3000, -1.5f).AddComponent<tk2dTextMesh>();
+	}
+
+	// a cut scene: letterbox bars, the dialogue told a letter at a time on the cut-scene camera, and Skip
+	static readonly Dictionary<string, string[]> cutSceneLines = new Dictionary<string, string[]>
+	{
+		{ "CutSceneMission1", new[] { "Forest Guard", "Monsters have come out of the forest.", "Then I will drive them back.", "Beware the golem that rules the woods." } },
+		{ "CutSceneMission2", new[] { "Snow Witch", "The valley is frozen and its people have fled.", "I will cross the snow.", "The frost giant waits at its end." } },
+		{ "CutSceneMission3", new[] { "Grave Keeper", "The dead are walking in the graveyard.", "They will rest again.", "Their master calls them from beyond." } },
+	};
+	static void cutScene(string name)
+	{
+		obj("0INIT");
+		obj("Ads").AddComponent<LunarAdmob>();
+		camera("Main Camera", 0, 1, -10).tag = "MainCamera";
+		obj("SoundBGM_CutScene").AddComponent<AudioSource>();
+		var lines = cutSceneLines[name];
+		var dialog = obj("All Dialogue Cut Scene").AddComponent<ScriptCutSceneDialog>();
+		dialog.nextSceneName = "Mission" + name[name.Length - 1] + "_1";
+		dialog.saidName = lines[0];
+		dialog.dialogAll = lines.Skip(1).ToArray();
+		dialog.isShowOnTop = dialog.dialogAll.Select((l, i) => i % 2 == 0).ToArray();
+		var cam = camera("CameraCutScene", 0, 500, -10);
+		cam.gameObject.AddComponent<AudioSource>();
+		var cut = cam.gameObject.AddComponent<ScriptBlackCut>();
+		var t = cam.transform;
+		// the letterbox bars take the clicks on the screen
+		cut.blackCut = new[] { box("BlackCutTop", t, 0, 503, 0, 2).transform, box("BlackCutUnder", t, 0, 497, 0, 2).transform };
+		cut.skip = box("Skip", t, 4, 497.5f, -1, 0.6f).transform;
+		cut.txtTopName = label("TxtTopName", t, -3, 502.5f, -1);
+		cut.txtTop = label("TxtTop", t, 0, 502, -1);
+		cut.txtUnderName = label("TxtUnderName", t, 3, 497.5f, -1);
+		cut.txtUnder = label("TxtUnder", t, 0, 498, -1);
+		cut.overScreenTexture = many<Texture>(2, i => new Texture2D());
+	}
+
+	// the stage picker, a debug scene of OnGUI buttons
+	static void stagePicker()
+	{
+		camera("Main Camera", 0, 0, -10).tag = "MainCamera";
+		obj("StagePicker").AddComponent<ScriptGUITest>();
 	}
 
 	// the tutorial's hints on the HUD camera and in the pause menu

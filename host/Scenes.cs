@@ -13,9 +13,12 @@ public static partial class Scenes
 		{
 			case "Title": title(); break;
 			case "MainMenu": mainMenu(); break;
+			case "MissionArena": arena(); break;
+			case "StagePicker": stagePicker(); break;
 			default:
 				if (stages.ContainsKey(name)) { mission(name); break; }
-				if (name.StartsWith("EndMission")) { endMission(name[name.Length - 1] - '0'); break; } Engine.log("the host builds no scene " + name); break;
+				if (name.StartsWith("EndMission")) { endMission(name[name.Length - 1] - '0'); break; }
+				if (cutSceneLines.ContainsKey(name)) { cutScene(name); break; } Engine.log("the host builds no scene " + name); break;
 		}
 		foreach (var g in Engine.objects.ToList()) autofill(g);
 	}
