@@ -84,7 +84,7 @@ public static partial class Scenes
 		buildPauseMenu();
 		var music = obj("XSoundSceneControl");
 		music.AddComponent<AudioSource>();
-		music.AddComponent<ScriptXSoundSceneControl>();
+		music.AddComponent<ScriptSoundControl>();
 		obj("Ads").AddComponent<LunarAdmob>();
 		return obj("0INIT");
 	}

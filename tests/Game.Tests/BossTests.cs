@@ -89,7 +89,7 @@ public class MonsterAndBossTests
 		Stage.knockOut(boss);
 		Host.run(2.5f);
 		var music = GameObject.Find("XSoundSceneControl");
-		Assert.Same(music.GetComponent<ScriptXSoundSceneControl>().soundVictory, music.audio.clip);
+		Assert.Same(music.GetComponent<ScriptSoundControl>().soundVictory, music.audio.clip);
 		Assert.Equal(2, PlayerPrefs.GetInt("missionUnlock"));
 		Assert.Equal(1, PlayerPrefs.GetInt("aWoodsman"));
 		Host.run(20);

@@ -264,7 +264,7 @@ public class MissionTests
 		Host.run(0.5f);
 		Assert.True(music.audio.volume < 0.5f);
 		music.SendMessage("changeSoundVictory");
-		Assert.Same(music.GetComponent<ScriptXSoundSceneControl>().soundVictory, music.audio.clip);
+		Assert.Same(music.GetComponent<ScriptSoundControl>().soundVictory, music.audio.clip);
 		Assert.True(music.audio.isPlaying);
 	}
 
