@@ -39,6 +39,9 @@ public class MissionTests
 		GlobalVar.hp = 60;
 		Host.run(1);
 		Assert.True(GlobalVar.hp > 60);
+		Stage.player.SendMessage("messageGetDamageKnock", 10f);
+		Assert.True(Stage.player.animation.IsPlaying("KnockedDown"));
+		Host.run(3);
 		Stage.player.SendMessage("messageGetDamage", 200f);
 		Assert.True(Stage.player.animation.IsPlaying("Dead"));
 		Host.run(9);
@@ -198,6 +201,9 @@ public class MissionTests
 		Stage.walkTo(23);
 		Host.run(1);
 		Assert.True(cam.position.x <= 2 * Scenes.nodeSpacing - 5.5f + 0.1f);
+		var shadow = GameObject.Find("BlobShadow").transform.position;
+		Assert.Equal(Stage.player.position.x, shadow.x, 1);
+		Assert.Equal(0.01f, shadow.y, 2);
 		var before = cam.position;
 		cam.SendMessage("messageChakeMax", 0.5f);
 		Host.run(0.05f);
@@ -238,6 +244,21 @@ public class MissionTests
 		foreach (var m in Stage.monsters()) Stage.knockOut(m);
 		Assert.Equal(3, PlayerPrefs.GetInt("aHunM13"));
 		Assert.Equal(1, PlayerPrefs.GetInt("aHunM12"));
+		Assert.Equal(1, PlayerPrefs.GetInt("aHunM11"));
+	}
+
+	[Fact]
+	public void aMonsterAtZeroHpIsStunnedAndOnlyAKnockKillsIt()
+	{
+		Stage.start("Mission1_1");
+		Stage.walkTo(19);
+		var m = Stage.monsters()[0];
+		m.SendMessage("messageGetDamage", 999f);
+		Host.run(0.1f);
+		Assert.Equal("HpLose", Stage.field<object>(Stage.ai(m), "aiEvent").ToString());
+		Assert.Equal(0, PlayerPrefs.GetInt("aHunM11"));
+		m.SendMessage("messageGetDamageKnock", 1f);
+		Assert.Equal("Die", Stage.field<object>(Stage.ai(m), "aiEvent").ToString());
 		Assert.Equal(1, PlayerPrefs.GetInt("aHunM11"));
 	}
 
