@@ -54,7 +54,6 @@ namespace UnityEngine
 		public AudioClip clip;
 		public float volume = 1;
 		public bool isPlaying;
-		public static readonly List<string> played = new List<string>();
 		public void Play() { isPlaying = true; }
 		public void Stop() { isPlaying = false; }
 		public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { PlayClipAtPoint(clip, position, 1); }

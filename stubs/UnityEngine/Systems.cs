@@ -117,11 +117,6 @@ namespace UnityEngine
 	{
 		// the label of the button the host clicked this frame
 		public static string clickedLabel;
-		public static readonly List<string> shownButtons = new List<string>();
-		public static bool Button(Rect position, string text)
-		{
-			if (!shownButtons.Contains(text)) shownButtons.Add(text);
-			return text == clickedLabel;
-		}
+		public static bool Button(Rect position, string text) { return text == clickedLabel; }
 	}
 }
