@@ -302,7 +302,8 @@ public static partial class Scenes
 		hud.textShowMoney = obj("TextShowMoney", gui, 4, 3003, 0).AddComponent<tk2dTextMesh>();
 		var bossHp = obj("HP_boss", gui, 0, 3003.5f, 0);
 		shape("Boss HP_Bar", bossHp.transform, 0, 3003.5f, 0);
-		foreach (var n in new[] { "MoveController", "AtkController", "DashController", "JumpController" }) box(n, gui, -4 + 2 * Array.IndexOf(new[] { "MoveController", "AtkController", "DashController", "JumpController" }, n), 2997, 0);
+		string[] controllers = { "MoveController", "AtkController", "DashController", "JumpController" };
+		for (int i = 0; i < controllers.Length; i++) box(controllers[i], gui, -4 + 2 * i, 2997, 0);
 		foreach (var n in new[] { "moGuiMoveLeft", "moGuiMoveRight", "moGuiAtk", "moGuiJump", "moGuiDash" }) shape(n, gui, 0, 2997, 1);
 	}
 
