@@ -65,9 +65,6 @@ public static partial class Scenes
 	// the music and the ads; it returns "0INIT" for the stage's controller
 	static GameObject stageBase(string name, int nodes, string swordTag)
 	{
-		// the skill clips last as long as the player's hit windows in them
-		Animation.clipLengths["Skill2Atk"] = 2.7f;
-		Animation.clipLengths["Skill3Atk"] = 1.5f;
 		var path = obj("Path").AddComponent<iTweenPath>();
 		path.pathName = "Path" + name;
 		path.nodes = Enumerable.Range(0, nodes).Select(i => new Vector3(i * nodeSpacing, 0, 0)).ToList();
@@ -238,6 +235,9 @@ public static partial class Scenes
 		var root = obj("PlayerRoot");
 		root.transform.rotation = Quaternion.AngleAxis(90, Vector3.up);
 		var p = body("Player", "Player", root.transform, x);
+		// the skill clips last as long as the player's hit windows in them
+		p.animation["Skill2Atk"].length = 2.7f;
+		p.animation["Skill3Atk"].length = 1.5f;
 		var pc = p.AddComponent<ScriptPlayerControl>();
 		pc.charRenderer = p.transform.GetChild(0).renderer;
 		pc.textShowDamage = textShowDamagePrefab();

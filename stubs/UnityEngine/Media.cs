@@ -72,9 +72,8 @@ namespace UnityEngine
 
 	public class Animation : Behaviour
 	{
-		// every clip lasts this long unless the host sets another length for its name
+		// every clip lasts this long unless the host sets its state's length
 		public static float defaultLength = 1;
-		public static readonly Dictionary<string, float> clipLengths = new Dictionary<string, float>();
 		Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
 
 		public AnimationState this[string name]
@@ -82,7 +81,7 @@ namespace UnityEngine
 			get
 			{
 				if (!states.TryGetValue(name, out var s))
-					states[name] = s = new AnimationState { name = name, length = clipLengths.TryGetValue(name, out var l) ? l : defaultLength };
+					states[name] = s = new AnimationState { name = name };
 				return s;
 			}
 		}
