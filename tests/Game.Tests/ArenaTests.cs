@@ -13,7 +13,7 @@ public class ArenaCutSceneAndPickerTests
 		Host.run(0.1f);
 		Assert.True(GlobalVar.fightMode);
 		Assert.Equal(3, Stage.monsters().Length);
-		foreach (var m in Stage.monsters()) Stage.knockOut(m);
+		Stage.knockOutAll();
 		Host.run(0.1f);
 		Assert.Equal("3", arena.showKillCount.shownText);
 		Assert.Equal(3, Stage.monsters().Count(m => Stage.field<object>(Stage.ai(m), "aiEvent").ToString() != "Die"));

@@ -30,7 +30,7 @@ public class MonsterAndBossTests
 		Assert.Equal(1, PlayerPrefs.GetInt("aHunM23"));
 		Stage.walkTo(43);
 		Assert.NotNull(waitFor("IceBolt(Clone)", 60, 4));
-		foreach (var m in Stage.monsters()) Stage.knockOut(m);
+		Stage.knockOutAll();
 		Assert.Equal(3, PlayerPrefs.GetInt("aHunM23"));
 		Assert.Equal(1, PlayerPrefs.GetInt("aHunM22"));
 		Assert.NotNull(GameObject.Find("Money(Clone)"));
@@ -50,7 +50,7 @@ public class MonsterAndBossTests
 		Assert.Equal(1, PlayerPrefs.GetInt("aHunM33"));
 		Stage.walkTo(43);
 		Assert.NotNull(waitFor("BoneArrow(Clone)", 60, 5.5f));
-		foreach (var m in Stage.monsters()) Stage.knockOut(m);
+		Stage.knockOutAll();
 		Host.run(8);
 		Assert.Equal("Mission3_4", Application.loadedLevelName);
 		Assert.Empty(Engine.errors);

@@ -219,7 +219,7 @@ public class MissionTests
 		Host.run(0.1f);
 		Assert.True(hud.tWarning.enabled);
 		Host.run(2);
-		foreach (var m in Stage.monsters()) Stage.knockOut(m);
+		Stage.knockOutAll();
 		Stage.waitFightEnd();
 		Host.run(0.1f);
 		Assert.True(hud.tGoText.enabled);
@@ -241,7 +241,7 @@ public class MissionTests
 		Assert.True(GlobalVar.exp > 0);
 		Assert.NotNull(GameObject.Find("Money(Clone)"));
 		Stage.walkTo(43);
-		foreach (var m in Stage.monsters()) Stage.knockOut(m);
+		Stage.knockOutAll();
 		Assert.Equal(3, PlayerPrefs.GetInt("aHunM13"));
 		Assert.Equal(1, PlayerPrefs.GetInt("aHunM12"));
 		Assert.Equal(1, PlayerPrefs.GetInt("aHunM11"));
@@ -268,7 +268,7 @@ public class MissionTests
 		Stage.start("Mission1_1");
 		Stage.walkTo(19);
 		GlobalVar.money = 2999;
-		foreach (var m in Stage.monsters()) Stage.knockOut(m);
+		Stage.knockOutAll();
 		Stage.walkTo(23);
 		Stage.walkTo(17);
 		Assert.Equal(1, PlayerPrefs.GetInt("aYouRich"));

@@ -7,13 +7,9 @@ public class PauseMenuAndTutorialTests
 	static void click(string name, float hold = 0) { Assert.True(Host.click(name, hold), name); }
 	static string text(string name) { return Play.find<UILabel>(name).text; }
 
-	// a stage entered from the main menu, so that the first save stands
-	static ScriptGUIMainGame startPaused(string scene = "Mission1_1")
+	static ScriptGUIMainGame startPaused()
 	{
-		Play.start("Title");
-		Host.run(0.2f);
-		Engine.loadScene(scene);
-		Host.run(1.2f);
+		Stage.startSaved("Mission1_1");
 		click("PauseHit");
 		Host.run(1);
 		return Play.find<ScriptGUIMainGame>("GUI_MainGame");
@@ -22,10 +18,7 @@ public class PauseMenuAndTutorialTests
 	[Fact]
 	public void pauseStopsTimeSavesAndShowsTheFiguresAndUnpauseResumes()
 	{
-		Play.start("Title");
-		Host.run(0.2f);
-		Engine.loadScene("Mission1_1");
-		Host.run(1.2f);
+		Stage.startSaved("Mission1_1");
 		GlobalVar.money = 345;
 		click("PauseHit");
 		Assert.True(GlobalVar.isPause);
@@ -139,10 +132,7 @@ public class PauseMenuAndTutorialTests
 	[Fact]
 	public void theTutorialTeachesTheShopAndUnlocksMissionOne()
 	{
-		Play.start("Title");
-		Host.run(0.2f);
-		Engine.loadScene("MissionTutorial");
-		Host.run(1.2f);
+		Stage.startSaved("MissionTutorial");
 		var hints = Play.find<ScriptTutorialIconControl>("TutorIconControl");
 		Stage.walkTo(19);
 		GlobalVar.sp = 10;

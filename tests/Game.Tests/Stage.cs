@@ -16,6 +16,15 @@ public static class Stage
 		Host.run(1.2f);
 	}
 
+	// a stage entered after the main menu, so that its first save stands
+	public static void startSaved(string scene)
+	{
+		Play.start("Title");
+		Host.run(0.2f);
+		Engine.loadScene(scene);
+		Host.run(1.2f);
+	}
+
 	public static void press(KeyCode key, float seconds = 0.07f)
 	{
 		Host.key(key, true);
@@ -52,7 +61,7 @@ public static class Stage
 	public static void clearZone()
 	{
 		walkTo(19);
-		foreach (var m in monsters()) knockOut(m);
+		knockOutAll();
 		waitFightEnd();
 	}
 
@@ -64,4 +73,5 @@ public static class Stage
 
 	// the blow a finisher deals, through the monster's own receiver
 	public static void knockOut(GameObject monster) { monster.SendMessage("messageGetDamageKnock", 99999f); }
+	public static void knockOutAll() { foreach (var m in monsters()) knockOut(m); }
 }
