@@ -95,7 +95,7 @@ namespace UnityEngine
 				float bottomBefore = own != null && own.live ? own.worldCenter.y - own.extents.y : 0;
 				body.transform.position += body.velocity * dt;
 				if (own == null || !own.live || own.isTrigger) continue;
-				// rests on the solid boxes below it
+				// rests on the solid boxes below it; a box with no rigidbody keeps it out from the sides too
 				foreach (var other in all)
 					if (other != own && !other.isTrigger && other.gameObject != body.gameObject && own.overlaps(other, 0))
 					{
@@ -104,6 +104,12 @@ namespace UnityEngine
 						{
 							body.transform.position += new Vector3(0, top - (own.worldCenter.y - own.extents.y), 0);
 							body.velocity.y = 0;
+						}
+						else if (other.rigidbody == null)
+						{
+							Vector3 d = own.worldCenter - other.worldCenter, e = own.extents + other.extents;
+							float px = e.x - Math.Abs(d.x), pz = e.z - Math.Abs(d.z);
+							body.transform.position += px <= pz ? new Vector3(Math.Sign(d.x) * px, 0, 0) : new Vector3(0, 0, Math.Sign(d.z) * pz);
 						}
 					}
 			}

@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -61,6 +62,22 @@ public class MissionTests
 		for (int i = 0; i < 60 && Stage.player.position.x > 29; i++) Host.run(Host.frameTime);
 		Assert.InRange(Stage.player.position.x, 23, 25);
 		Assert.Equal(hp - 10, GlobalVar.hp);
+	}
+
+	[Fact]
+	public void aMonsterOverThePitsEdgeStaysOnTheGroundOrDiesInThePit()
+	{
+		Stage.start("Mission1_1");
+		Stage.clearZone();
+		Stage.walkTo(43);
+		// sunk a little over the pit's edge, running at the zone's centre as MoveToCenter drives it
+		var monster = Stage.monsters().Single(m => m.name == "Monster1_2");
+		monster.transform.position = new Vector3(35.9f, -0.2f, 0);
+		monster.transform.rotation = Quaternion.LookRotation(Vector3.right);
+		var ai = Stage.ai(monster);
+		ai.GetType().GetField("velocity", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(ai, new Vector3(10, 0, 0));
+		Host.run(1.5f);
+		Assert.True(monster == null || Stage.field<bool>(Stage.ai(monster), "isDie") || monster.transform.position.y > -0.05f);
 	}
 
 	[Fact]
