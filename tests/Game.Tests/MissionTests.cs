@@ -77,7 +77,7 @@ public class MissionTests
 		var ai = Stage.ai(monster);
 		ai.GetType().GetField("velocity", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(ai, new Vector3(10, 0, 0));
 		Host.run(1.5f);
-		Assert.True(monster == null || Stage.field<bool>(Stage.ai(monster), "isDie") || monster.transform.position.y > -0.05f);
+		Assert.True(monster == null || Stage.field<bool>(ai, "isDie") || monster.transform.position.y > -0.05f);
 	}
 
 	[Fact]
