@@ -33,6 +33,7 @@ public class ScriptAI3_Boss : MonoBehaviour {
 	
 	bool isAiNext=false;
 	bool isPlayIntro=false;
+	bool isPlayerDead=false;
 	
 	float distance;
 	
@@ -279,8 +280,11 @@ public class ScriptAI3_Boss : MonoBehaviour {
 			aiEvent=AIEvent.Stay;
 			aiCounter=5;
 			
-			PlaytomicManager.deadAtBossHP(Application.loadedLevelName,hp);
+			if (!isPlayerDead){
+				PlaytomicManager.deadAtBossHP(Application.loadedLevelName,hp);
+			}
 		}
+		isPlayerDead=GlobalVar.hp<=0;
 		
 		if (cooldownSummon>0) {
 			cooldownSummon-=Time.deltaTime;	

@@ -27,6 +27,7 @@ public class ScriptAI2_Boss : MonoBehaviour
 	
 	private bool isAiNext = false;
 	private bool isPlayIntro = false;
+	private bool isPlayerDead = false;
 	
 	private float distance;
 	private Transform player;
@@ -423,8 +424,12 @@ public class ScriptAI2_Boss : MonoBehaviour
 			aiEvent = AIEvent.Stay;
 			aiCounter = 5;
 			
-			PlaytomicManager.deadAtBossHP(Application.loadedLevelName,hp_);
+			if (!isPlayerDead)
+			{
+				PlaytomicManager.deadAtBossHP(Application.loadedLevelName,hp_);
+			}
 		}		
+		isPlayerDead = GlobalVar.hp <= 0;
 	}
 	
 	void aiIntro()

@@ -23,6 +23,7 @@ public class ScriptAI1_Boss : MonoBehaviour
 	
 	private bool isAiNext;
 	private bool isPlayIntro = false;
+	private bool isPlayerDead = false;
 		
 	private float hp = 1000;
 	private float atkDamage = 10;
@@ -451,8 +452,12 @@ public class ScriptAI1_Boss : MonoBehaviour
 			aiEvent = AIEvent.Stay;
 			aiCounter = 5;
 			
-			PlaytomicManager.deadAtBossHP(Application.loadedLevelName, hp);
+			if(!isPlayerDead)
+			{
+				PlaytomicManager.deadAtBossHP(Application.loadedLevelName, hp);
+			}
 		}
+		isPlayerDead = GlobalVar.hp <= 0;
 	}
 	
 	void aiIntro ()
