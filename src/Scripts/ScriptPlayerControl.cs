@@ -866,10 +866,10 @@ public class ScriptPlayerControl : MonoBehaviour
 
 				if (Physics.Raycast (ray, out hit, 10)) {
 					Collider collider = hit.collider;
-					Transform girl = hit.collider.transform;
+					Transform controllerTransform = hit.collider.transform;
 					
 					if (collider.name == moveController.name) {
-						if (hit.point.x > girl.position.x) {
+						if (hit.point.x > controllerTransform.position.x) {
 							isOnControlMoveRight = true;
 							isOnControlMoveLeft = false;
 							
@@ -884,7 +884,7 @@ public class ScriptPlayerControl : MonoBehaviour
 							} else {
 								stopWalk();
 							}
-						} else if (hit.point.x < girl.position.x) {
+						} else if (hit.point.x < controllerTransform.position.x) {
 							isOnControlMoveLeft = true;
 							isOnControlMoveRight = false;
 							

@@ -105,9 +105,9 @@ public class ScriptAI1_1 : MonoBehaviour {
 
             if (countKrapib > 0.25f)
             {
-                foreach (Renderer boy in matRenderer)
+                foreach (Renderer mat in matRenderer)
                 {
-                    boy.material.color = Color.red;
+                    mat.material.color = Color.red;
                 }
 
                 countKrapib = 0f;
@@ -119,9 +119,9 @@ public class ScriptAI1_1 : MonoBehaviour {
         {
             if (matRenderer[0].material.color.r > 0.05f)
             {
-                foreach (Renderer boy in matRenderer)
+                foreach (Renderer mat in matRenderer)
                 {
-                    boy.material.color = Color.Lerp(boy.material.color, Color.white, Time.deltaTime * 10f);
+                    mat.material.color = Color.Lerp(mat.material.color, Color.white, Time.deltaTime * 10f);
                 }
             }
             else
@@ -382,16 +382,16 @@ public class ScriptAI1_1 : MonoBehaviour {
         {
             if (matRenderer[0].material.color.r > Color.gray.r)
             {
-                foreach (Renderer boy in matRenderer)
+                foreach (Renderer mat in matRenderer)
                 {
-                    boy.material.color = Color.Lerp(boy.material.color, Color.gray, Time.deltaTime);
+                    mat.material.color = Color.Lerp(mat.material.color, Color.gray, Time.deltaTime);
                 }
             }
             else
             {
-                foreach (Renderer boy in matRenderer)
+                foreach (Renderer mat in matRenderer)
                 {
-                    boy.material.color = Color.gray;
+                    mat.material.color = Color.gray;
                     isBlendColorStop = true;
                 }
             }
@@ -491,9 +491,9 @@ public class ScriptAI1_1 : MonoBehaviour {
         {
             countReciveDamaeAgin = 0f;
 
-            foreach (Renderer boy in matRenderer)
+            foreach (Renderer mat in matRenderer)
             {
-                boy.material.color = Color.red;
+                mat.material.color = Color.red;
                 isBlendColorStop = false;
             }
 
@@ -533,9 +533,9 @@ public class ScriptAI1_1 : MonoBehaviour {
             }
             else if (hit.collider.tag == "BoundPlayerAtkOut")
             {
-                foreach (Renderer boy in matRenderer)
+                foreach (Renderer mat in matRenderer)
                 {
-                    boy.material.color = Color.red;
+                    mat.material.color = Color.red;
                     isBlendColorStop = false;
                 }
 

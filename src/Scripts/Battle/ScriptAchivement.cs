@@ -277,14 +277,14 @@ public class ScriptAchivement : MonoBehaviour {
 		}
 		
 		// Set Achivement Medels
-	    foreach(Transform mal in medel) {
-			mal.renderer.enabled = false;
+	    foreach(Transform medelIcon in medel) {
+			medelIcon.renderer.enabled = false;
 		}
-		foreach(Transform mom in monster) {
-			mom.renderer.enabled = false;
+		foreach(Transform monsterIcon in monster) {
+			monsterIcon.renderer.enabled = false;
 		}
-		foreach(Transform souyajin in sword) {
-			souyajin.renderer.enabled = false;
+		foreach(Transform swordIcon in sword) {
+			swordIcon.renderer.enabled = false;
 		}
 		
 		// Set Achivement actived models
@@ -1868,14 +1868,14 @@ public class ScriptAchivement : MonoBehaviour {
 	private void deaciveAchivement() {
 		camAchive.enabled = false;
 		isActiveAchivement = false;
-		foreach(Transform mal in medel) {
-			mal.renderer.enabled = false;
+		foreach(Transform medelIcon in medel) {
+			medelIcon.renderer.enabled = false;
 		}
-		foreach(Transform mom in monster) {
-			mom.renderer.enabled = false;
+		foreach(Transform monsterIcon in monster) {
+			monsterIcon.renderer.enabled = false;
 		}
-		foreach(Transform souyajin in sword) {
-			souyajin.renderer.enabled = false;
+		foreach(Transform swordIcon in sword) {
+			swordIcon.renderer.enabled = false;
 		}
 		TxtAchivementName.gameObject.active = false;
 		TxtDetail.gameObject.active = false;
