@@ -187,7 +187,7 @@ public class ScriptAI1_3 : MonoBehaviour
 	private void aiUpdate()
 	{
 
-		switch((AIEvent)aiEvent)
+		switch(aiEvent)
 		{
 		case AIEvent.Stay:aiStay();break;
 		case AIEvent.Chase:aiChase();break;
