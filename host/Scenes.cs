@@ -1,4 +1,4 @@
-// The scenes, built in code the way the scripts expect them (shared/GAPS.md, "Scene contract").
+// The scenes, built in code the way the scripts expect them.
 // Art is blank placeholders; nothing is drawn.
 using System;
 using System.Linq;

@@ -37,7 +37,7 @@ public class PauseMenuAndTutorialTests
 	[Fact]
 	public void aTierIsBoughtWithMoneyThenActivatedWithPoints()
 	{
-		var menu = startPaused();
+		startPaused();
 		Assert.True(GameObject.Find("atk1").GetComponent<ScriptIconButton>().iconBuy.enabled);
 		click("atk1");
 		Assert.Equal("(-$50)", text("TextShowDetail"));
